@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Networking;
+using UnityEngine.Events;
+public class GLxUtils: MonoBehaviour
+{
+}

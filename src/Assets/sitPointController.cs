@@ -1,0 +1,79 @@
+using UnityEngine;
+
+public class sitPointController : MonoBehaviour
+{
+    public GameObject[] actionButtons;
+    public GameObject usedBy;
+    public bool isPatientOnly;
+    public bool isToilet;
+    public bool isBed;
+    public bool isBarbershop;
+    public bool isLeftSide;
+    public GameObject mainGUILayer;
+    public GameObject customGUILayer;
+    
+    void OnTriggerEnter2D(Collider2D collision)
+    {
+        if (collision.gameObject.name == "Sit Point Collider")
+        {
+            ponyAI PC = collision.transform.parent.parent.parent.GetComponent<ponyAI>();
+            if (PC.currentAIState != ponyAI.AIStateList.Picking)
+			{
+				return;
+            }
+
+            PC.PC.sitPoint = gameObject;
+        }
+    }
+
+    void OnTriggerExit2D(Collider2D collision)
+    {
+        if (collision.gameObject.name == "Sit Point Collider")
+        {
+            ponyController PC = collision.transform.parent.parent.parent.GetComponent<ponyController>();
+            if (PC.sitPoint != null && PC.sitPoint.GetComponent<sitPointController>().usedBy == null)
+            {
+                PC.sitPoint = null;
+            }
+        }
+    }
+
+    public void colorButtonPressed()
+    {
+        if (usedBy != null)
+        {
+            cameraController CC = FindObjectOfType<cameraController>();
+            if (CC != null)
+            {
+                CC.isLocked = true;
+            }
+            mainGUILayer.SetActive(false);
+            customGUILayer.SetActive(true);
+            customGUILayer.GetComponent<customRoomController>().init(usedBy.transform.parent.parent.GetComponent<ponyController>(), isLeftSide);
+        }
+    }
+
+	void Update()
+    {
+        if (usedBy == null)
+        {
+            return;
+        }
+
+        if (isToilet && usedBy.transform.parent.parent.GetComponent<ponyController>() != null)
+        {
+            usedBy.transform.parent.parent.GetComponent<ponyController>().currentPonyState.toiletValue = Mathf.Min(100f, usedBy.transform.parent.parent.GetComponent<ponyController>().currentPonyState.toiletValue + 2.5f);
+            usedBy.transform.parent.parent.GetComponent<ponyController>().isOnToilet = true;
+        }
+
+        if (isBed && usedBy.transform.parent.parent.GetComponent<ponyController>() != null)
+        {
+            usedBy.transform.parent.parent.GetComponent<ponyController>().currentPonyState.sleepValue = Mathf.Min(100f, usedBy.transform.parent.parent.GetComponent<ponyController>().currentPonyState.sleepValue + 0.25f);
+        }
+
+        if (isBarbershop)
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class doorSpawnPoint : MonoBehaviour
+{
+    public string name;
+}

@@ -1,0 +1,76 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class uiGlassSelectionWindow : MonoBehaviour {
+
+    public ponyController PC;
+    public gameController GC;
+
+    public GameObject[] buttons;
+    public Sprite normalBackground;
+    public Sprite selectedBackground;
+
+    public Sprite emptySprite;
+
+    private void OnEnable()
+    {
+        drawButtons();
+    }
+
+    private void drawButtons()
+    {
+        if(PC == null)
+        {
+            return;
+        }
+        if(GC == null)
+        {
+            GC = FindObjectOfType<gameController>();
+        }
+
+        for(int i = 0; i < buttons.Length; i++)
+        {
+            buttons[i].SetActive(false);
+        }
+
+        buttons[0].transform.GetChild(1).gameObject.SetActive(true);
+        buttons[0].SetActive(true);
+        int buttonPosition = 0;
+        for (int i = 0; i < GC.glassesList.Length; i++)
+        {
+            if(PlayerPrefs.GetInt("glassesState_" + i, 0) == 1)
+            {
+                buttons[buttonPosition + 1].transform.GetChild(0).GetComponent<Image>().sprite = i == PC.currentPonyState.currentGlasses ? selectedBackground : normalBackground;
+                buttons[buttonPosition + 1].transform.GetChild(1).GetComponent<Image>().sprite = GC.glassesList[i].guiIcon;
+                buttons[buttonPosition + 1].transform.GetChild(1).GetComponent<Image>().SetNativeSize();
+                buttons[buttonPosition + 1].transform.GetChild(1).gameObject.SetActive(true);
+                buttons[buttonPosition + 1].SetActive(true);
+                buttonPosition++;
+            }
+        }
+    }
+
+    public void buttonClick(Image image)
+    {
+        int glass = 0;
+        for (int i = 0; i < GC.glassesList.Length; i++)
+        {
+            if(image.sprite == GC.glassesList[i].guiIcon)
+            {
+                glass = i;
+            }
+            else if(image.sprite == emptySprite)
+            {
+                glass = -1;
+            }
+        }
+        PC.currentPonyState.currentGlasses = glass;
+        PC.saveState(PC.currentPonyState.idValue);
+        drawButtons();
+    }
+
+    public void closeClick()
+    {
+        gameObject.SetActive(false);
+    }
+}
