@@ -427,11 +427,11 @@ public class uiCreatePonyWindow : MonoBehaviour
 		uiController.UpdateText("BITS", GC.bitsAmount.ToString());
 		if (selectedPrefab == 1)
 		{
-			GC.SpawnPony(animalPrefabs[selectedPrefab], new Vector3(UnityEngine.Camera.main.transform.position.x, UnityEngine.Camera.main.transform.position.y, GC.getCurrentZLayer()), Quaternion.identity, firstSpawn: false, levelUp: false, randomized: true, eyesColor, Color.white, Color.white, is_custom: false, selectedPrefab);
+			GC.SpawnPony(animalPrefabs[selectedPrefab], new Vector3(UnityEngine.Camera.main.transform.position.x, UnityEngine.Camera.main.transform.position.y, GC.getCurrentZLayer()), Quaternion.identity, setRandomColor: false, customSpawnState: false, setColor: true, eyesColor, Color.white, Color.white, isPatient: false, selectedPrefab);
 		}
 		else
 		{
-			GC.SpawnPony(animalPrefabs[selectedPrefab], new Vector3(UnityEngine.Camera.main.transform.position.x, UnityEngine.Camera.main.transform.position.y, GC.getCurrentZLayer()), Quaternion.identity, firstSpawn: false, levelUp: false, randomized: true, eyesColor, bodyColor, hairColor, is_custom: false, selectedPrefab);
+			GC.SpawnPony(animalPrefabs[selectedPrefab], new Vector3(UnityEngine.Camera.main.transform.position.x, UnityEngine.Camera.main.transform.position.y, GC.getCurrentZLayer()), Quaternion.identity, setRandomColor: false, customSpawnState: false, setColor: true, eyesColor, bodyColor, hairColor, isPatient: false, selectedPrefab);
 		}
 		if (uiSelectPonyModule != null)
 		{

@@ -64,7 +64,7 @@ public class localeLoader : MonoBehaviour {
         }
     }
 
-    public string getLocalizatedString(string text, int textLang) {
+    public string getLocalizatedString(string text, int textLang = 0) {
 		if (textLang == currentLocale) return text;
 		
         if(textLang == 0) {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using D_Pony_Condition.Classes.Core;
 using UnityEngine;
 
 public class ponyAI : MonoBehaviour

@@ -1,5 +1,4 @@
 using System;
-using D_Pony_Condition.Classes.Core;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,4 +1,3 @@
-using D_Pony_Condition.Classes.Core;
 using UnityEngine;
 
 public class ponyCloudController : MonoBehaviour
