@@ -4,7 +4,9 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-    static string Label(GameObject l, string part = "Text") => l.transform.Find(part).GetComponent<Text>().text;
+    public MenuTests() => MenuScenes.Install();
+
+    static string Label(GameObject l) => l.transform.Find("Text").GetComponent<Text>().text;
     static AudioSource Source(string name) => GameObject.Find(name).GetComponent<AudioSource>();
 
     [Fact]
@@ -115,5 +117,103 @@ public class MenuTests : GameTest
         Assert.Equal(eventHours, TimeStamped());
         Assert.True(s.gameObject.activeSelf);
         Assert.Null(Find<uiConfirmWindow>());
+    }
+
+    [Fact]
+    public void J5_MenuLinksAchievementsAndExitSavesTheWorld()
+    {
+        Load("Menu");
+        var menu = Find<MenuController>();
+        menu.privacyTriggered();
+        Assert.Equal("https://privacy.example/policy", Application.lastOpenedURL);
+        menu.socialTriggered();
+        Assert.Equal("https://social.example/studio-page", Application.lastOpenedURL);
+        menu.achievementTriggered();
+        Assert.Equal(1, Social.achievementsShown);
+        Assert.False(PlayerPrefs.HasKey("value0"));
+        menu.exitTriggered();
+        Assert.False(Engine.Running);
+        Restart();
+        Assert.Equal((2000, 20), (PlayerPrefs.GetInt("value0"), PlayerPrefs.GetInt("value1")));
+    }
+
+    static void Hospital() { Load("Menu"); Play(); }
+
+    [Fact]
+    public void J6_PauseMenuSoundMusicLanguageAchievementsClose()
+    {
+        Hospital();
+        Find<uiController>().pauseButtonPressed();
+        Engine.Frame();
+        var m = Find<uiGameMenu>();
+        var gc = Find<gameController>();
+        Assert.Same(m.musicButtonSprites[1], m.musicButton.sprite);
+        m.soundPressed();
+        Assert.Equal((0, 0), (gc.soundEnabled, PlayerPrefs.GetInt("soundEnabled")));
+        Assert.Same(m.soundButtonSprites[0], m.soundButton.sprite);
+        m.musicPressed();
+        Assert.Equal((0, false), (PlayerPrefs.GetInt("musicEnabled"), Source("Music Controller").isPlaying));
+        Assert.Same(m.musicButtonSprites[0], m.musicButton.sprite);
+        m.musicPressed();
+        Assert.Equal((1, true), (PlayerPrefs.GetInt("musicEnabled"), Source("Music Controller").isPlaying));
+        Assert.Same(gc.gameMusic, Source("Music Controller").clip);
+        m.SwitchLanguage(1);
+        Assert.Equal(("Звук", 1), (gc.locales.locale[3], PlayerPrefs.GetInt("currentLang")));
+        m.achievementPressed();
+        Assert.Equal(1, Social.achievementsShown);
+        m.closePressed();
+        Assert.False(m.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void J7_HudLabelsWindowsCustomModesAndZoom()
+    {
+        Hospital();
+        var ui = Find<uiController>();
+        var gc = Find<gameController>();
+        Assert.Equal(("2000", "20"), (ui.labels[0].text.GetComponent<Text>().text, ui.labels[1].outline.GetComponent<Text>().text));
+        ui.cureShopPressed(); ui.InventoryPressed(); ui.createPonyPressed(); ui.giftWindowPressed(); ui.mapButtonPressed(); ui.statsButtonPressed();
+        foreach (var w in new[] { ui.cureShopLayer, ui.inventoryLayer, ui.createPonyLayer, ui.giftWindow, ui.mapLayer, GameObject.Find("Stats Window") })
+            Assert.True(w != null && w.activeSelf);
+
+        ui.customPressed();
+        Assert.True(gc.isCustomPressed && ui.customButtons[0].gameObject.activeSelf);
+        ui.customWallPressed();
+        Assert.True(gc.isCustomWallPressed && ui.secondCamera.activeSelf && GameObject.Find("Wall Custom Window") != null);
+        Assert.False(ui.customButtons[0].gameObject.activeSelf || ui.ponySelectorLayer.activeSelf || gc.adC.bannerShown);
+        ui.customItemsPressed();
+        Assert.True(gc.isCustomItemsPressed && !gc.isCustomPressed);
+
+        var zoomIn = ui.zoomInButton.GetComponent<holdButton>();
+        var zoomOut = ui.zoomOutButton.GetComponent<holdButton>();
+        Assert.Equal(60f, Camera.main.fieldOfView);
+        zoomIn.onPointerDown();
+        Engine.Frames(100);
+        Assert.Equal(45f, Camera.main.fieldOfView);
+        zoomIn.onPointerUp();
+        zoomOut.onPointerDown();
+        Engine.Frames(100);
+        zoomOut.onPointerUp();
+        Engine.Frame();
+        Assert.Equal(60f, Camera.main.fieldOfView);
+        ui.zoomMenuPressed();
+        Assert.False(zoomIn.gameObject.activeSelf || zoomOut.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void J8_DebugCheatsAddBitsAndRubiesOnlyInADebugBuild()
+    {
+        Hospital();
+        var d = Find<debugLayer>();
+        d.addMoney();
+        d.addRubies();
+        var ui = Find<uiController>();
+        Assert.Equal((2500, 120), (Find<gameController>().bitsAmount, Find<gameController>().rubiesAmount));
+        Assert.Equal(("2500", "120"), (ui.labels[0].text.GetComponent<Text>().text, ui.labels[1].text.GetComponent<Text>().text));
+
+        Debug.isDebugBuild = false;
+        try { Load("TestMapHospital"); }
+        finally { Debug.isDebugBuild = true; }
+        Assert.Null(Find<debugLayer>());
     }
 }
