@@ -41,6 +41,7 @@ namespace UnityEngine
         public Transform root => par == null ? this : par.root;
         public int childCount => kids.Count;
         public Transform GetChild(int index) => kids[index];
+        public void SetSiblingIndex(int index) { par.kids.Remove(this); par.kids.Insert(index, this); }
 
         public Transform Find(string n)
         {
