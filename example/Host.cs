@@ -325,9 +325,10 @@ public static class Host
         var arm = Obj("Armature", root.transform);
         var psc = Add<ponySortingController>(arm);
         var pmh = Add<ponyMovementHelper>(arm);
-        var body = Sprite("Body", arm.transform);
+        var body = Sprite("Body Layer", arm.transform);
         body.tag = "Player"; body.layer = 9;
         body.AddComponent<Rigidbody2D>();
+        body.AddComponent<BoxCollider2D>();
         var head = Limb("Head", body);
         var t = head.transform;
         GameObject Eye(string n) { var e = Sprite(n, t); e.AddComponent<Animator>(); return e; }

@@ -30,7 +30,7 @@ public class gameController : MonoBehaviour {
 			return (isFurnitureOpened == 1);
 		}
 		public void buyItem(int ID) {
-			PlayerPrefs.SetInt("furOpened_cat" + categoryID + "_id" + ID, 1);
+			PlayerPrefs.SetInt("furOpened_cat" + categoryID + "_id" + items[ID].ID, 1);
 			PlayerPrefs.Save();
 		}
 	}
