@@ -11,13 +11,15 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop;
-        public float volume = 1f;
+        public bool loop, mute, playOnAwake = true;
+        public float volume = 1f, pitch = 1f;
         bool playing;
         double startTime;
 
         public void Play() { playing = clip != null; startTime = Engine.time; }
         public void Stop() => playing = false;
+        public void Pause() => playing = false;
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
         public bool isPlaying => playing && clip != null && (loop || Engine.time + Engine.Eps < startTime + clip.length);
     }
 }

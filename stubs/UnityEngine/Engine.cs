@@ -23,7 +23,7 @@ namespace UnityEngine
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         internal static List<(Object o, double due)> doomed = new List<(Object, double)>();
         static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
-        internal class Inv { public MonoBehaviour b; public string name; public double due; }
+        internal class Inv { public MonoBehaviour b; public string name; public double due; public float repeat; }
 
         public static GameObject CreatePrefab(string name) => new GameObject(name) { prefab = true };
 
@@ -56,8 +56,9 @@ namespace UnityEngine
                 foreach (var i in invokes.ToArray())
                 {
                     if (!invokes.Contains(i) || time + Eps < i.due) continue;
-                    invokes.Remove(i);
-                    if (!i.b.destroyed) Call(i.b, i.name);
+                    if (i.b.destroyed) { invokes.Remove(i); continue; }
+                    if (i.repeat > 0) i.due += i.repeat; else invokes.Remove(i);
+                    Call(i.b, i.name);
                 }
                 foreach (var co in coroutines.ToArray())
                 {
@@ -259,6 +260,7 @@ namespace UnityEngine
     {
         public static float time => (float)Engine.time;
         public static float deltaTime => Engine.DeltaTime;
+        public static int frameCount => Engine.frame;
     }
 
     public enum SystemLanguage

@@ -89,6 +89,8 @@ namespace UnityEngine
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
+        public void SendMessage(string methodName) => go.SendMessage(methodName);
+        public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component

@@ -8,8 +8,12 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Inv { b = this, name = methodName, due = Engine.time + time });
+        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
+            Engine.invokes.Add(new Engine.Inv { b = this, name = methodName, due = Engine.time + time, repeat = repeatRate });
         public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.b == (object)this);
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.b == (object)this && i.name == methodName);
+        public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => i.b == (object)this && i.name == methodName);
+        public bool IsInvoking() => Engine.invokes.Exists(i => i.b == (object)this);
 
         public Coroutine StartCoroutine(IEnumerator routine) => StartCo(routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
@@ -30,6 +34,12 @@ namespace UnityEngine
             Engine.Step(co);
             return co;
         }
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
+        public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.coroutines) if (c.e == routine) c.done = true; }
+        public void StopCoroutine(string methodName) { foreach (var c in Engine.coroutines) if (c.owner == (object)this && c.name == methodName) c.done = true; }
+        public void StopAllCoroutines() { foreach (var c in Engine.coroutines) if (c.owner == (object)this) c.done = true; }
+
+        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }

@@ -6,13 +6,21 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class DownloadHandler
+    {
+        public string text { get; internal set; }
+        public byte[] data { get; internal set; }
+    }
+
+    public class UnityWebRequest : IDisposable
     {
         static HttpClient client;
         readonly Dictionary<string, string> headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         Task task;
-        public string url, error;
+        public string url, method = "GET", error;
         public bool isNetworkError, isHttpError;
+        public long responseCode;
+        public DownloadHandler downloadHandler = new DownloadHandler();
         public bool isError => isNetworkError || isHttpError;
         public bool isDone => task != null && task.IsCompleted;
 
@@ -29,10 +37,14 @@ namespace UnityEngine.Networking
                 {
                     using (var r = await client.GetAsync(url))
                     {
+                        responseCode = (long)r.StatusCode;
                         foreach (var h in r.Headers) headers[h.Key] = string.Join(", ", h.Value);
                         foreach (var h in r.Content.Headers) headers[h.Key] = string.Join(", ", h.Value);
                         if (r.Headers.Date.HasValue) headers["Date"] = r.Headers.Date.Value.ToString("r");
-                        if ((int)r.StatusCode >= 400) { isHttpError = true; error = "HTTP/1.1 " + (int)r.StatusCode; }
+                        var bytes = await r.Content.ReadAsByteArrayAsync();
+                        downloadHandler.data = bytes;
+                        downloadHandler.text = System.Text.Encoding.UTF8.GetString(bytes);
+                        if (responseCode >= 400) { isHttpError = true; error = "HTTP/1.1 " + responseCode; }
                     }
                 }
                 catch (Exception e) { headers.Clear(); isNetworkError = true; error = e.Message; }
@@ -41,5 +53,6 @@ namespace UnityEngine.Networking
         }
 
         public string GetResponseHeader(string name) => isDone && headers.TryGetValue(name, out var v) ? v : null;
+        public void Dispose() { }
     }
 }

@@ -5,12 +5,13 @@ namespace UnityEngine
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
     public enum CollisionDetectionMode2D { Discrete, Continuous }
 
-    public class Collider : Component { }
+    public class Collider : Component { public bool enabled = true, isTrigger; }
 
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
         public Vector2 offset;
+        public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
         public virtual bool OverlapPoint(Vector2 point) => false;
     }
@@ -40,6 +41,7 @@ namespace UnityEngine
         public Collision2D(GameObject other) { gameObject = other; collider = other.GetComponent<Collider2D>(); }
         public Collision2D(Collider2D other) { collider = other; gameObject = other.gameObject; }
         public Transform transform => gameObject.transform;
+        public Rigidbody2D rigidbody => gameObject.GetComponent<Rigidbody2D>();
     }
 
     public struct RaycastHit2D
@@ -83,7 +85,9 @@ namespace UnityEngine
         public RigidbodyType2D bodyType;
         public Vector2 velocity, centerOfMass;
         public float angularVelocity, gravityScale = 1f, mass = 1f;
+        public bool simulated = true;
         public CollisionDetectionMode2D collisionDetectionMode;
+        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public Vector2 position { get => transform.position; set => MovePosition(value); }
         public void MovePosition(Vector2 p) => transform.position = new Vector3(p.x, p.y, transform.position.z);
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) => velocity += force / mass * (mode == ForceMode2D.Impulse ? 1f : Engine.DeltaTime);
@@ -105,7 +109,7 @@ namespace UnityEngine
 
     public class HingeJoint2D : AnchoredJoint2D
     {
-        public bool useLimits;
+        public bool useLimits, useMotor;
         public JointAngleLimits2D limits;
     }
 }

@@ -58,6 +58,7 @@ namespace UnityEngine
             set { shared = inst = value; }
         }
         public Material sharedMaterial { get => shared; set { shared = value; inst = null; } }
+        public Bounds bounds => new Bounds(transform.position, Vector3.one);
     }
 
     public class SpriteRenderer : Renderer
@@ -65,6 +66,7 @@ namespace UnityEngine
         public Sprite sprite;
         public Color color = Color.white;
         public Vector2 size = Vector2.one;
+        public bool flipX, flipY;
     }
 
     public class MeshRenderer : Renderer { }
@@ -81,6 +83,8 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text;
+        public Color color = Color.white;
+        public int fontSize;
     }
 
     public class ParticleSystem : Component
@@ -88,7 +92,11 @@ namespace UnityEngine
         public bool enableEmission = true;
         public Color startColor = Color.white;
         internal float duration = 5f;
+        bool playing = true;
         public MainModule main => new MainModule(this);
+        public bool isPlaying => playing;
+        public void Play() => playing = true;
+        public void Stop() => playing = false;
 
         public struct MainModule
         {
@@ -101,6 +109,7 @@ namespace UnityEngine
     public class Shader : Object
     {
         public Shader() { }
+        public static Shader Find(string name) => new Shader { objName = name };
     }
 
     public class Material : Object
@@ -127,6 +136,8 @@ namespace UnityEngine
         public Rect rect = new Rect(0, 0, 100, 100);
         public Vector2 pivot = new Vector2(50, 50);
         public Bounds bounds = new Bounds(Vector3.zero, new Vector3(1, 1, 0));
+        public float pixelsPerUnit = 100f;
         public Sprite() { }
+        public Sprite(string name) => objName = name;
     }
 }

@@ -1,9 +1,10 @@
 // Unity engine stand-in: Transform hierarchy (world position = parent's + local) and RectTransform.
+using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component
+    public class Transform : Component, IEnumerable
     {
         [NoCopy] internal Transform par;
         [NoCopy] internal List<Transform> kids = new List<Transform>();
@@ -34,6 +35,7 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
+        public Vector3 lossyScale => par == null ? localScale : Vector3.Scale(par.lossyScale, localScale);
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
         public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle));
         public Vector3 TransformPoint(Vector3 p) => position + p;
@@ -41,7 +43,11 @@ namespace UnityEngine
         public Transform root => par == null ? this : par.root;
         public int childCount => kids.Count;
         public Transform GetChild(int index) => kids[index];
-        public void SetSiblingIndex(int index) { par.kids.Remove(this); par.kids.Insert(index, this); }
+        public int GetSiblingIndex() => par == null ? 0 : par.kids.IndexOf(this);
+        public void SetSiblingIndex(int i) { if (par == null) return; par.kids.Remove(this); par.kids.Insert(Mathf.Clamp(i, 0, par.kids.Count), this); }
+        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+        public void SetAsFirstSibling() => SetSiblingIndex(0);
+        public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
 
         public Transform Find(string n)
         {

@@ -8,6 +8,7 @@ namespace UnityEngine
     public class Canvas : Behaviour
     {
         public Camera worldCamera;
+        public int sortingOrder;
     }
 
     public static class RectTransformUtility
@@ -29,6 +30,7 @@ namespace UnityEngine.Events
     {
         List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
+        public void RemoveListener(UnityAction call) => calls.Remove(call);
         public void RemoveAllListeners() => calls.Clear();
         public void Invoke() { foreach (var c in calls.ToArray()) c(); }
     }
@@ -45,17 +47,21 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public Material material;
+        public bool raycastTarget = true;
     }
 
     public class Image : Graphic
     {
         public Sprite sprite;
+        public float fillAmount = 1f;
+        public bool preserveAspect;
         public void SetNativeSize() { }
     }
 
     public class Text : Graphic
     {
         public string text = "";
+        public int fontSize = 14;
     }
 
     public class Selectable : EventSystems.UIBehaviour
