@@ -307,6 +307,10 @@ public class uiController : MonoBehaviour
 		{
 			dailyRewardLayer.SetActive(value: false);
 		}
+		if (!cureEventLayer.activeSelf && GC.isDailyCureEventCompleted)
+		{
+			cureEventLayer.SetActive(value: true);
+		}
 	}
 }
 public class uiCreatePonyWindow : MonoBehaviour

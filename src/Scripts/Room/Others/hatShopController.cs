@@ -163,6 +163,8 @@ public class hatShopController : MonoBehaviour
 
     public void previousPage()
     {
+        selectedHatID = -1;
+        hideSelectors();
         hatPage = Mathf.Max(0, hatPage - 1);
         if (hatPage == 0)
         {
@@ -179,6 +181,8 @@ public class hatShopController : MonoBehaviour
         {
             return;
         }
+        selectedHatID = -1;
+        hideSelectors();
         if (currentCategory == 0)
         {
             hatPage = Mathf.Min(Mathf.FloorToInt((GC.hatList.Length - 1) / 3), hatPage + 1);
@@ -457,6 +461,8 @@ public class hatShopController : MonoBehaviour
     {
         currentCategory = newCategory;
         hatPage = 0;
+        previousPageButton.SetActive(false);
+        nextPageButton.SetActive(true);
         selectedHatID = 0;
         selectHat(0);
         updateIcons();
