@@ -13,11 +13,12 @@ public class ShopTests : GameTest
     static gameController GC => Find<gameController>();
     static int Active(Button[] b) => b.Count(x => x.gameObject.activeSelf);
 
-    // Menu (with the inventory's spawn prefabs), Play, and the HUD's windows in the hospital.
-    static uiController Hospital()
+    // Menu (with the inventory's spawn prefabs and the rate-us timer's delay), Play, and the HUD's windows in the hospital.
+    static uiController Hospital(int rateDelay = 300)
     {
         SceneManager.LoadScene("Menu");
         ShopScenes.Items(Find<Inventory>());
+        Find<timerController>().events[0].delay = rateDelay;
         Engine.Frames(10);
         Play();
         var ui = Find<uiController>();
@@ -258,7 +259,7 @@ public class ShopTests : GameTest
             Assert.False(late.dailyRewardLayer.activeSelf || late.cureEventLayer.activeSelf || GC.isDailyPonyEventCompleted);
             return;
         }
-        var ui = HospitalAt(Window(h - 1, h + 1), Window(h - 1, h + 1), Window(h, h + 1));
+        var ui = HospitalAt(Window(h - 1, Math.Min(h + 2, 23)), Window(h - 1, Math.Min(h + 2, 23)), Window(h, h + 1));
         WaitFor(() => GC.isDailyRewardShowed && GC.isDailyCureEventCompleted);
         Assert.True(ui.dailyRewardLayer.activeSelf);
         Assert.True(ui.cureEventLayer.activeSelf);
@@ -276,7 +277,7 @@ public class ShopTests : GameTest
 
         // Already claimed today: only the pony event, now in its hours, fires.
         Load("Menu", 2);
-        var again = HospitalAt(Window(h - 1, h + 1), Window(h - 1, h + 1), Window(h - 1, h + 1));
+        var again = HospitalAt(Window(h - 1, Math.Min(h + 2, 23)), Window(h - 1, Math.Min(h + 2, 23)), Window(h - 1, Math.Min(h + 2, 23)));
         WaitFor(() => GC.isDailyPonyEventCompleted);
         Assert.True(GC.isDailyPonyEventCompleted);
         Assert.False(again.dailyRewardLayer.activeSelf || again.cureEventLayer.activeSelf);
@@ -286,18 +287,19 @@ public class ShopTests : GameTest
     [Fact]
     public void J31_RateUsTimerLaterAndRate()
     {
-        var ui = Hospital();
-        Engine.Frames(6000);
+        var ui = Hospital(10);
+        Assert.False(ui.rateusWindow.activeSelf);
+        Engine.Frames(200);
         Assert.True(ui.rateusWindow.activeSelf);
         var r = ui.rateusWindow.GetComponent<uiRateusWindow>();
         r.laterClick();
         Assert.False(ui.rateusWindow.activeSelf);
-        Engine.Frames(6020);
+        Engine.Frames(220);
         Assert.True(ui.rateusWindow.activeSelf);
         r.rateClick();
         Assert.Equal("market://details?id=com.SelroVio.PonyPetHospital", Application.lastOpenedURL);
         Assert.Equal(1, PlayerPrefs.GetInt("rateEventCompleted"));
-        Engine.Frames(6020);
+        Engine.Frames(400);
         Assert.False(ui.rateusWindow.activeSelf);
     }
 
