@@ -164,7 +164,6 @@ public class hatShopController : MonoBehaviour
     public void previousPage()
     {
         selectedHatID = -1;
-        hideSelectors();
         hatPage = Mathf.Max(0, hatPage - 1);
         if (hatPage == 0)
         {
@@ -182,7 +181,6 @@ public class hatShopController : MonoBehaviour
             return;
         }
         selectedHatID = -1;
-        hideSelectors();
         if (currentCategory == 0)
         {
             hatPage = Mathf.Min(Mathf.FloorToInt((GC.hatList.Length - 1) / 3), hatPage + 1);
