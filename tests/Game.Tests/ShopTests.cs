@@ -74,7 +74,7 @@ public class ShopTests : GameTest
         PlayerPrefs.SetInt("inv_slot_20", 22);
         var ui = Hospital();
         var pc = UnityEngine.Object.FindObjectsOfType<ponyController>()[0];
-        var mouth = pc.transform.Find("Armature/Body/Head/Face/Jaw/Mouth Collider").gameObject.AddComponent<BoxCollider2D>();
+        var mouth = pc.transform.Find("Armature/Body Layer/Head/Face/Jaw/Mouth Collider").gameObject.AddComponent<BoxCollider2D>();
         GameObject Feed(int group, int button)
         {
             Take(ui, group, button);
