@@ -11,6 +11,7 @@ public class sitPointController : MonoBehaviour
     public bool isLeftSide;
     public GameObject mainGUILayer;
     public GameObject customGUILayer;
+    public GameObject ponyTransitionPrefab;
     
     void OnTriggerEnter2D(Collider2D collision)
     {
@@ -50,6 +51,16 @@ public class sitPointController : MonoBehaviour
             mainGUILayer.SetActive(false);
             customGUILayer.SetActive(true);
             customGUILayer.GetComponent<customRoomController>().init(usedBy.transform.parent.parent.GetComponent<ponyController>(), isLeftSide);
+        }
+    }
+
+    public void bedButtonPressed()
+    {
+        if (usedBy != null)
+        {
+            GameObject transitionObject = Instantiate(ponyTransitionPrefab, Vector3.zero, Quaternion.identity);
+            transitionObject.GetComponent<ponyTransition>().transferData(usedBy.transform.parent.parent.GetComponent<ponyController>());
+            transform.parent.GetComponent<doorTransitionController>().transitionStart(usedBy.transform.parent.parent.GetComponent<ponyController>(), string.Empty, true);
         }
     }
 

@@ -810,7 +810,7 @@ public class ponyController : MonoBehaviour
             {
                 if (sitPoint != null)
                 {
-                    if (sitPoint.GetComponent<sitPointController>().usedBy == gameObject)
+                    if (sitPoint.GetComponent<sitPointController>().usedBy == transform.GetChild(0).GetChild(0).gameObject)
                     {
                         gameObject.transform.position = new Vector3(sitPoint.transform.position.x, sitPoint.transform.position.y, sitPoint.transform.position.z);
                         if (sitPoint.GetComponent<sitPointController>().actionButtons.Length > 0)
