@@ -58,9 +58,11 @@ public class sitPointController : MonoBehaviour
     {
         if (usedBy != null)
         {
+            ponyController PC = usedBy.transform.parent.parent.GetComponent<ponyController>();
+            PC.isSitDown = false;
             GameObject transitionObject = Instantiate(ponyTransitionPrefab, Vector3.zero, Quaternion.identity);
-            transitionObject.GetComponent<ponyTransition>().transferData(usedBy.transform.parent.parent.GetComponent<ponyController>());
-            transform.parent.GetComponent<doorTransitionController>().transitionStart(usedBy.transform.parent.parent.GetComponent<ponyController>(), string.Empty, true);
+            transitionObject.GetComponent<ponyTransition>().transferData(PC);
+            transform.parent.GetComponent<doorTransitionController>().transitionStart(PC, string.Empty, true);
         }
     }
 

@@ -38,6 +38,34 @@ public class HospitalTests : GameTest, IDisposable
         Fade();
     }
 
+    // The three tool buttons, each measuring until its button turns off, then the OK button.
+    static uiSolutionLayerController Checkup()
+    {
+        var cc = Find<checkupController>();
+        foreach (var (spawn, button) in new (Action, GameObject)[] { (cc.SpawnThermometer, cc.thermometerButton), (cc.SpawnTonometer, cc.tonometerButton), (cc.SpawnStethoscope, cc.stethoscopeButton) })
+        {
+            spawn();
+            Until(() => !button.GetComponent<UnityEngine.UI.Button>().interactable);
+        }
+        Engine.Frame();
+        Assert.True(cc.finishOKButton.activeSelf);
+        cc.confirmClicked();
+        Engine.Frame();
+        return Find<uiSolutionLayerController>();
+    }
+
+    // Checkup of pony 0 in the checkup room (seeded), the solution confirmed, back in the hospital at the room's door spawn point.
+    static uiSolutionLayerController CheckupAndBack(int seed)
+    {
+        DragToBed(Pony(0), 0);
+        SendToRoom(0, seed);
+        var sl = Checkup();
+        sl.ConfirmSolution();
+        Engine.Frame();
+        Fade();
+        return sl;
+    }
+
     static void Until(Func<bool> done) { for (int i = 0; i < 3000 && !done(); i++) Engine.Frame(); }
 
     static ponyController.ponyState[] States() => UnityEngine.Object.FindObjectsOfType<ponyController>().OrderBy(p => p.currentPonyState.idValue).Select(p => p.currentPonyState).ToArray();
@@ -79,5 +107,32 @@ public class HospitalTests : GameTest, IDisposable
         Assert.Equal(state, pt.currentPonyState);
         Assert.False(pt.healthStatsComponent.isChecked);
         Assert.Same(Find<gameController>().bedsMusic, GameObject.Find("Music Controller").GetComponent<AudioSource>().clip);
+    }
+
+    [Fact]
+    public void J13_CheckupDiagnosisIsSavedAndPatientReturnsAtTheDoor()
+    {
+        Load("Menu");
+        Play();
+        DragToBed(Pony(0), 0);
+        SendToRoom(0, 1);
+        var sl = Checkup();
+        var cc = Find<checkupController>();
+        cc.getMeasures(out int h, out int l, out float t, out int p);
+        var rules = new[] { (t > 37.1f, "Cold"), (t < 36f || p < 50 || h < 100, "Prostration"), (h > 125 || l > 80, "Headache") };
+        var expected = rules.Where(r => r.Item1).Select(r => r.Item2).Concat(cc.physicalInjures.Select(i => i.name)).ToArray();
+        Assert.Equal(expected, sl.injuresList.Select(i => i.name));
+        Assert.Contains(sl.injuresList, i => i.healingType == "Operation");
+        sl.ConfirmSolution();
+        Engine.Frame();
+        Fade();
+
+        Assert.Equal("TestMapHospital", SceneManager.GetActiveScene().name);
+        Assert.Equal((h, l, p, t), (PlayerPrefs.GetInt("ponyBloodPressureH_0"), PlayerPrefs.GetInt("ponyBloodPressureL_0"), PlayerPrefs.GetInt("ponyBodyPulse_0"), PlayerPrefs.GetFloat("ponyBodyTemperature_0")));
+        Assert.Equal(sl.injuresList.Select(i => i.ID), Enumerable.Range(0, PlayerPrefs.GetInt("ponyInjuresCount_0")).Select(n => PlayerPrefs.GetInt($"pony_0_injure_{n}")));
+        var pc = Pony(0);
+        Assert.Equal(expected, pc.healthStats.injureList.Select(i => i.name));
+        var door = GameObject.Find("Construction_CheckupRoom Spawn Point").transform.position;
+        Assert.Equal((door.x, door.y, false), (pc.transform.position.x, pc.transform.position.y, pc.isSitDown));
     }
 }
