@@ -342,6 +342,7 @@ public class uiSolutionLayerController : MonoBehaviour
                             Destroy(PT.gameObject);
 
                         gameController.RemovePony(transition.currentPonyState.idValue);
+                        gameController.transitionPonyID = -1;
 
                         GameObject go = Object.Instantiate(fadeOutPrefab, GameObject.Find("Diagnosis Layer/Canvas").gameObject.transform, false) as GameObject;
                         go.GetComponent<FadeOutController>().setSceneName("TestMapHospital");

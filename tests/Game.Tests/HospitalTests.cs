@@ -135,4 +135,53 @@ public class HospitalTests : GameTest, IDisposable
         var door = GameObject.Find("Construction_CheckupRoom Spawn Point").transform.position;
         Assert.Equal((door.x, door.y, false), (pc.transform.position.x, pc.transform.position.y, pc.isSitDown));
     }
+
+    [Fact]
+    public void J15_PillsGivenInTheProcedureRoomCureTheInjury()
+    {
+        Load("Menu");
+        Play();
+        Assert.Equal(new[] { "Headache" }, CheckupAndBack(23).injuresList.Select(i => i.name));
+        var gc = Find<gameController>();
+        Find<uiController>().cureShopPressed();
+        Engine.Frame();
+        for (int i = 0; i < 4; i++) Find<cureShopController>().buttonPress(1);
+        DragToBed(Pony(0), 1);
+        SendToRoom(1, 1);
+        Assert.Equal("Construction_ProcedureRoom", SceneManager.GetActiveScene().name);
+        var prc = Find<procedureRoomController>();
+        Assert.Equal("Aspirin 4", string.Join(",", prc.CNL) + " " + string.Join(",", prc.CAL));
+        Assert.EndsWith(" x4", prc.cureLabelList[0].text);
+        var mouth = GameObject.Find("Laying Pony/Head/Face/Mouth").GetComponent<Collider2D>();
+        for (int dose = 1; dose <= 4; dose++)
+        {
+            prc.spawnObject(prc.contentButtons[prc.itemsByCategory.FindIndex(x => x.name == "Aspirin")].GetComponent<livingRoomButton>());
+            Engine.Frame();
+            gc.uiObjectInstance.SendMessage("OnTriggerStay2D", mouth);
+            Engine.Frames(70);
+            Assert.Equal(dose < 4 ? new[] { 4 - dose } : new int[0], prc.CAL.ToArray());
+        }
+        Assert.Empty(Find<ponyTransition>().healthStatsComponent.injureList);
+        Assert.Equal(0, PlayerPrefs.GetInt("ponyInjuresCount_0", -1));
+        Assert.False(prc.cureLabelList[0].gameObject.activeSelf);
+        prc.goBack();
+        Fade();
+        var pc = Pony(0);
+        Assert.Empty(pc.healthStats.injureList);
+        Assert.Equal(GameObject.Find("Construction_ProcedureRoom Spawn Point").transform.position.x, pc.transform.position.x);
+
+        // The cured patient goes back to the checkup bed and is released for 1000 bits; a new patient takes its place.
+        int bits = gc.bitsAmount;
+        DragToBed(pc, 0);
+        SendToRoom(0, 1);
+        var cc = Find<checkupController>();
+        Assert.True(cc.releaseButton.activeSelf);
+        cc.releaseClick();
+        Assert.Equal((bits + 1000, 2), (gc.bitsAmount, PlayerPrefs.GetInt("poniesNum")));
+        Assert.DoesNotContain("_0", string.Join(",", new[] { "idValue_0", "ponyLayer_0", "isSit_0", "ponyBloodPressureH_0", "ponyInjuresCount_0", "ponyCuresCount_0" }.Where(PlayerPrefs.HasKey)));
+        Engine.Frame();
+        Fade();
+        Assert.Equal(3, States().Length);
+        Assert.False(Pony(0).healthStats.isChecked);
+    }
 }

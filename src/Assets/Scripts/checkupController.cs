@@ -186,6 +186,7 @@ public class checkupController : MonoBehaviour {
         int id = PT.currentPonyState.idValue;
 
         GC.RemovePony(id);
+        GC.transitionPonyID = -1;
         GC.bitsAmount += 1000;
 
         GC.SaveWorld();
