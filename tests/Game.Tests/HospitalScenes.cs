@@ -187,7 +187,7 @@ public static class HospitalScenes
             var lpp = Add<layingPonyPartController>(part);
             lpp.limbID = i;
             lpp.boneObject = Obj("Bone", part.transform, false);
-            Obj("Bone Base", lpp.boneObject.transform);
+            Sprite("Bone Base", lpp.boneObject.transform);
             for (int k = 0; k < 8; k++)
             {
                 var slot = Sprite("Slot " + k, lpp.boneObject.transform);

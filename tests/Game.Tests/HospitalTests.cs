@@ -184,4 +184,65 @@ public class HospitalTests : GameTest, IDisposable
         Assert.Equal(3, States().Length);
         Assert.False(Pony(0).healthStats.isChecked);
     }
+
+    [Fact]
+    public void J16_OperationsMendTheBoneAndTheKidney()
+    {
+        Load("Menu");
+        Play();
+        Assert.Equal(new[] { "Prostration", "Headache", "Broken Leg", "Damaged Kidney" }, CheckupAndBack(5).injuresList.Select(i => i.name));
+        DragToBed(Pony(0), 2);
+        SendToRoom(2, 1);
+        Assert.Equal("Construction_OperationRoom", SceneManager.GetActiveScene().name);
+        var orc = Find<operationRoomController>();
+        Assert.True(orc.operationButton.gameObject.activeSelf && orc.operationButtonS.gameObject.activeSelf);
+
+        // Bone puzzle: each fragment dragged onto its place in the bone (trigger and mouse-up messages), then confirm.
+        orc.startOperation();
+        Engine.Frame();
+        var bmg = Find<boneMiniGameController>();
+        var bone = orc.targetPart.GetComponent<layingPonyPartController>().boneObject.transform;
+        Assert.Equal(2, orc.targetPart.GetComponent<layingPonyPartController>().limbID);
+        var chunks = bmg.activeBoneList.Select(c => c.GetComponent<genericBoneFragment>().boneIndex).OrderBy(i => i).ToArray();
+        Assert.Equal(chunks, Enumerable.Range(0, 8).Where(k => !bone.GetChild(1 + k).GetComponent<SpriteRenderer>().enabled));
+        Assert.Contains(0, chunks);
+        foreach (var chunk in bmg.activeBoneList.ToArray())
+        {
+            Assert.False(bmg.confirmButton.activeSelf);
+            chunk.SendMessage("OnTriggerEnter2D", bone.GetChild(1 + chunk.GetComponent<genericBoneFragment>().boneIndex).GetComponent<Collider2D>());
+            chunk.SendMessage("OnMouseUp");
+            Engine.Frame();
+        }
+        Assert.True(bmg.confirmButton.activeSelf && Enumerable.Range(1, 8).All(k => bone.GetChild(k).GetComponent<SpriteRenderer>().enabled));
+        bmg.confirmButtonClick();
+        Engine.Frame();
+        Assert.DoesNotContain(Find<ponyTransition>().healthStatsComponent.injureList, i => i.name == "Broken Leg");
+
+        // Kidney stones: the tutorial closed, each stone hit in the stripe; a missed stone goes away.
+        orc.startPochkaOperation();
+        Engine.Frame();
+        var pmg = Find<pochkaMiniGame>();
+        orc.pochkaGameTutorial.SetActive(false);
+        var spawn = pmg.stoneSpawnPosition.transform;
+        Until(() => spawn.childCount > 0);
+        var missed = spawn.GetChild(0).gameObject;
+        Engine.Frames(61);
+        Assert.True(missed == null);
+        var stripe = pmg.transform.Find("Stone Collision").GetComponent<Collider2D>();
+        for (int n = pmg.stoneNum; n > 0; n--)
+        {
+            Until(() => spawn.childCount > 0);
+            spawn.GetChild(0).SendMessage("OnTriggerEnter2D", stripe);
+            pmg.hitButtonClick();
+            Engine.Frame();
+        }
+        Until(() => pmg.confirmButton.activeSelf);
+        pmg.confirmButtonClick();
+        Engine.Frame();
+        Assert.Equal(new[] { "Prostration", "Headache" }, Find<ponyTransition>().healthStatsComponent.injureList.Select(i => i.name));
+        Assert.Equal(new[] { 2, 1 }, Enumerable.Range(0, PlayerPrefs.GetInt("ponyInjuresCount_0")).Select(n => PlayerPrefs.GetInt($"pony_0_injure_{n}")));
+        orc.goBack();
+        Fade();
+        Assert.Equal(2, Pony(0).healthStats.injureList.Count);
+    }
 }

@@ -57,7 +57,7 @@ public class boneMiniGameController : MonoBehaviour
 
 	public void boneGenerator()
 	{
-		List<int> randomIDList = new List <int> (4) { 0, 0, 0, 0 };
+		List<int> randomIDList = new List <int> (4);
 		operationRoomController controller = FindObjectOfType<operationRoomController>();
 		
 		int chunkDirection = 1;

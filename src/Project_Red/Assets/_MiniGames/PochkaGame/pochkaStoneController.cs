@@ -13,7 +13,7 @@ public class pochkaStoneController : MonoBehaviour
     {
         GC = FindObjectOfType<gameController>();
         PMG = FindObjectOfType<pochkaMiniGame>();
-        Invoke("OnDestroy", 3f);
+        Destroy(gameObject, 3f);
     }
 
     private void OnTriggerEnter2D(Collider2D collision)
