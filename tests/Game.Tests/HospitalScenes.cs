@@ -24,7 +24,6 @@ public static class HospitalScenes
 
     public static void Uninstall() { Scenes.Clear(); foreach (var e in saved) Scenes[e.Key] = e.Value; }
 
-    static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
     static GameObject Button(string name, Transform parent, bool active = true) { var g = Obj(name, parent, active); g.AddComponent<Image>(); g.AddComponent<Button>(); return g; }
     static Text Txt(string name, Transform parent) => Obj(name, parent).AddComponent<Text>();
     static Image Img(string name, Transform parent) => Obj(name, parent).AddComponent<Image>();
@@ -33,7 +32,7 @@ public static class HospitalScenes
     // Inventory items 21-27 (the ids uiController.CureEventShow gives) are the cures, category 100, each with its pill prefab.
     static void CureItems()
     {
-        var inv = Find<Inventory>();
+        var inv = UnityEngine.Object.FindObjectOfType<Inventory>();
         for (int i = 0; i < Cures.Length; i++)
         {
             var pill = Engine.CreatePrefab(Cures[i] + " Pill");
@@ -69,15 +68,14 @@ public static class HospitalScenes
             dsp.transform.position = new Vector3(-12f + 8f * i, -2f, 10.3f);
             Add<doorSpawnPoint>(dsp).name = Rooms[i];
         }
-        CureShop(Find<uiController>().cureShopLayer);
+        CureShop(UnityEngine.Object.FindObjectOfType<uiController>().cureShopLayer);
     }
 
     // cureShopController on a window: one row per cure (icon, name, price, count).
     static void CureShop(GameObject window)
     {
         var shop = Add<cureShopController>(window);
-        shop.buySound = Clip("Buy", 0.5f);
-        shop.itemList = Many(Cures.Length, i => new cureShopController.shopItem { icon = new Sprite(), name = Cures[i], cost = i == 0 ? 1500 : 10 });
+        shop.itemList = Many(Cures.Length, i => new cureShopController.shopItem { icon = new Sprite(), name = Cures[i], cost = i == 0 ? 1500 : 5 });
         shop.uiItemList = Many(Cures.Length, i =>
         {
             var row = Obj("Row " + i, window.transform);
@@ -98,7 +96,6 @@ public static class HospitalScenes
         var snd = Obj("Sound Emitter", root.transform);
         snd.AddComponent<AudioSource>();
         lp.soundEmitter = Add<audioController>(snd);
-        lp.soundList.chewSounds = new[] { Clip("Chew", 1f) };
         var mouth = Obj("Mouth", Obj("Face", Obj("Head", root.transform).transform).transform);
         mouth.tag = "Mouth";
         mouth.AddComponent<BoxCollider2D>();
@@ -141,7 +138,6 @@ public static class HospitalScenes
         sl.cureNameList = Many(5, i => Txt("Cure " + i, book));
         sl.solutionList = Many(2, i => Txt("Text", Obj("Solution " + i, book).transform));
         sl.fadeOutPrefab = FadePrefab();
-        sl.firstPageSound = Clip("Page 1", 0.5f); sl.secondPageSound = Clip("Page 2", 0.5f);
         Widgets(sl, book, "firstPage");
         Widgets(cc, cc.checkupObject.transform);
     }

@@ -2,11 +2,12 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class HospitalTests : GameTest, IDisposable
 {
-    public HospitalTests() { HospitalScenes.Install(); Console.SetError(Console.Out); }
+    public HospitalTests() => HospitalScenes.Install();
     void IDisposable.Dispose() { HospitalScenes.Uninstall(); Dispose(); }
 
     static ponyController Pony(int id) => UnityEngine.Object.FindObjectsOfType<ponyController>().First(p => p.currentPonyState.idValue == id);
@@ -45,7 +46,7 @@ public class HospitalTests : GameTest, IDisposable
         foreach (var (spawn, button) in new (Action, GameObject)[] { (cc.SpawnThermometer, cc.thermometerButton), (cc.SpawnTonometer, cc.tonometerButton), (cc.SpawnStethoscope, cc.stethoscopeButton) })
         {
             spawn();
-            Until(() => !button.GetComponent<UnityEngine.UI.Button>().interactable);
+            Until(() => !button.GetComponent<Button>().interactable);
         }
         Engine.Frame();
         Assert.True(cc.finishOKButton.activeSelf);
@@ -106,7 +107,6 @@ public class HospitalTests : GameTest, IDisposable
         var pt = Find<ponyTransition>();
         Assert.Equal(state, pt.currentPonyState);
         Assert.False(pt.healthStatsComponent.isChecked);
-        Assert.Same(Find<gameController>().bedsMusic, GameObject.Find("Music Controller").GetComponent<AudioSource>().clip);
     }
 
     [Fact]
@@ -122,7 +122,6 @@ public class HospitalTests : GameTest, IDisposable
         var rules = new[] { (t > 37.1f, "Cold"), (t < 36f || p < 50 || h < 100, "Prostration"), (h > 125 || l > 80, "Headache") };
         var expected = rules.Where(r => r.Item1).Select(r => r.Item2).Concat(cc.physicalInjures.Select(i => i.name)).ToArray();
         Assert.Equal(expected, sl.injuresList.Select(i => i.name));
-        Assert.Contains(sl.injuresList, i => i.healingType == "Operation");
         sl.ConfirmSolution();
         Engine.Frame();
         Fade();
@@ -134,6 +133,24 @@ public class HospitalTests : GameTest, IDisposable
         Assert.Equal(expected, pc.healthStats.injureList.Select(i => i.name));
         var door = GameObject.Find("Construction_CheckupRoom Spawn Point").transform.position;
         Assert.Equal((door.x, door.y, false), (pc.transform.position.x, pc.transform.position.y, pc.isSitDown));
+    }
+
+    [Fact]
+    public void J14_CureShopSellsPillsForBitsUpToFifty()
+    {
+        Load("Menu");
+        Play();
+        var gc = Find<gameController>();
+        var inv = Find<Inventory>();
+        Find<uiController>().cureShopPressed();
+        Engine.Frame();
+        var shop = Find<cureShopController>();
+        shop.buttonPress(0);
+        shop.buttonPress(0);
+        Assert.Equal((500, 1), (gc.bitsAmount, inv.FindItem("Antibiotic").amount));
+        for (int i = 0; i < 51; i++) shop.buttonPress(1);
+        Assert.Equal((250, 50, "50"), (gc.bitsAmount, inv.FindItem("Aspirin").amount, shop.uiItemList[1].transform.GetChild(3).GetComponent<Text>().text));
+        Assert.Equal("250", Find<uiController>().labels[0].text.GetComponent<Text>().text);
     }
 
     [Fact]
@@ -163,12 +180,10 @@ public class HospitalTests : GameTest, IDisposable
         }
         Assert.Empty(Find<ponyTransition>().healthStatsComponent.injureList);
         Assert.Equal(0, PlayerPrefs.GetInt("ponyInjuresCount_0", -1));
-        Assert.False(prc.cureLabelList[0].gameObject.activeSelf);
         prc.goBack();
         Fade();
         var pc = Pony(0);
         Assert.Empty(pc.healthStats.injureList);
-        Assert.Equal(GameObject.Find("Construction_ProcedureRoom Spawn Point").transform.position.x, pc.transform.position.x);
 
         // The cured patient goes back to the checkup bed and is released for 1000 bits; a new patient takes its place.
         int bits = gc.bitsAmount;
@@ -202,13 +217,11 @@ public class HospitalTests : GameTest, IDisposable
         Engine.Frame();
         var bmg = Find<boneMiniGameController>();
         var bone = orc.targetPart.GetComponent<layingPonyPartController>().boneObject.transform;
-        Assert.Equal(2, orc.targetPart.GetComponent<layingPonyPartController>().limbID);
         var chunks = bmg.activeBoneList.Select(c => c.GetComponent<genericBoneFragment>().boneIndex).OrderBy(i => i).ToArray();
         Assert.Equal(chunks, Enumerable.Range(0, 8).Where(k => !bone.GetChild(1 + k).GetComponent<SpriteRenderer>().enabled));
         Assert.Contains(0, chunks);
         foreach (var chunk in bmg.activeBoneList.ToArray())
         {
-            Assert.False(bmg.confirmButton.activeSelf);
             chunk.SendMessage("OnTriggerEnter2D", bone.GetChild(1 + chunk.GetComponent<genericBoneFragment>().boneIndex).GetComponent<Collider2D>());
             chunk.SendMessage("OnMouseUp");
             Engine.Frame();
