@@ -55,10 +55,10 @@ public class HospitalTests : GameTest, IDisposable
         return Find<uiSolutionLayerController>();
     }
 
-    // Checkup of pony 0 in the checkup room (seeded), the solution confirmed, back in the hospital at the room's door spawn point.
-    static uiSolutionLayerController CheckupAndBack(int seed)
+    // Checkup of a pony in the checkup room (seeded), the solution confirmed, back in the hospital.
+    static uiSolutionLayerController CheckupAndBack(int seed, int id = 0)
     {
-        DragToBed(Pony(0), 0);
+        DragToBed(Pony(id), 0);
         SendToRoom(0, seed);
         var sl = Checkup();
         sl.ConfirmSolution();
@@ -133,6 +133,11 @@ public class HospitalTests : GameTest, IDisposable
         Assert.Equal(expected, pc.healthStats.injureList.Select(i => i.name));
         var door = GameObject.Find("Construction_CheckupRoom Spawn Point").transform.position;
         Assert.Equal((door.x, door.y, false), (pc.transform.position.x, pc.transform.position.y, pc.isSitDown));
+
+        // A patient found healthy is sent home; a new patient arrives in its place.
+        Assert.Empty(CheckupAndBack(136, 1).injuresList);
+        Assert.Equal(3, States().Length);
+        Assert.Equal((5.54f, false), (Pony(1).transform.position.x, Pony(1).healthStats.isChecked));
     }
 
     [Fact]
