@@ -50,20 +50,16 @@ public static class HospitalScenes
             var bed = Obj(Beds[i]);
             bed.transform.position = new Vector3(-12f + 8f * i, 2f, 10.3f);
             var dtc = Add<doorTransitionController>(bed);
-            dtc.sceneName = Rooms[i];
-            dtc.fadeOutPrefab = FadePrefab();
-            Obj("World Arrow", bed.transform, false);
-            Obj("Arrow Icon", bed.transform, false);
+            dtc.sceneName = Rooms[i]; dtc.fadeOutPrefab = FadePrefab();
+            Obj("World Arrow", bed.transform, false); Obj("Arrow Icon", bed.transform, false);
             var sp = Obj("Sit Point 1", bed.transform);
             sp.transform.localPosition = Vector3.zero;
             sp.AddComponent<BoxCollider2D>();
             var spc = Add<sitPointController>(sp);
             spc.isBed = spc.isPatientOnly = true;
             spc.actionButtons = new[] { Button("Treat Button", sp.transform, false) };
-            var pt = Engine.CreatePrefab("Pony Transition");
-            Add<ponyTransition>(pt);
-            Add<ponyHealthStats>(pt);
-            spc.ponyTransitionPrefab = pt;
+            spc.ponyTransitionPrefab = Engine.CreatePrefab("Pony Transition");
+            Add<ponyTransition>(spc.ponyTransitionPrefab); Add<ponyHealthStats>(spc.ponyTransitionPrefab);
             var dsp = Obj(Rooms[i] + " Spawn Point");
             dsp.transform.position = new Vector3(-12f + 8f * i, -2f, 10.3f);
             Add<doorSpawnPoint>(dsp).name = Rooms[i];
@@ -93,9 +89,7 @@ public static class HospitalScenes
             if (f.FieldType == typeof(SpriteRenderer)) f.SetValue(lp, Sprite(f.Name, root.transform, !f.Name.StartsWith("hat") && !f.Name.StartsWith("glasses")).GetComponent<SpriteRenderer>());
         lp.operationRoomAccessoriesRoot = Obj("Accessories", root.transform);
         Obj("Oxygen Mask", lp.operationRoomAccessoriesRoot.transform);
-        var snd = Obj("Sound Emitter", root.transform);
-        snd.AddComponent<AudioSource>();
-        lp.soundEmitter = Add<audioController>(snd);
+        lp.soundEmitter = Audio("Sound Emitter", root.transform);
         var mouth = Obj("Mouth", Obj("Face", Obj("Head", root.transform).transform).transform);
         mouth.tag = "Mouth";
         mouth.AddComponent<BoxCollider2D>();
@@ -119,8 +113,7 @@ public static class HospitalScenes
         cc.stethoscopeButton = Button("Stethoscope Button", cc.checkupObject.transform);
         cc.thermometreTool = Obj("Thermometre", room.transform, false);
         Add<genericTool>(cc.thermometreTool).toolLabel = Txt("Value", cc.thermometreTool.transform).gameObject;
-        cc.tonometerTool = Obj("Tonometer", room.transform, false);
-        cc.tonometerTool.AddComponent<UnityEngine.Animations.ParentConstraint>();
+        (cc.tonometerTool = Obj("Tonometer", room.transform, false)).AddComponent<UnityEngine.Animations.ParentConstraint>();
         Obj("Tonometre Point", room.transform);
         cc.checkElements = new[] { Obj("Check Hint", canvas) };
         cc.fadeOutPrefab = FadePrefab();
@@ -147,8 +140,7 @@ public static class HospitalScenes
         MainCamera(); Ads();
         var canvas = Canvas().transform;
         var prc = Add<procedureRoomController>(Obj("Procedure Room"));
-        prc.contentScroller = Obj("Content", canvas);
-        prc.contentScroller.AddComponent<RectTransform>();
+        (prc.contentScroller = Obj("Content", canvas)).AddComponent<RectTransform>();
         prc.contentButtons = Many(8, i =>
         {
             var b = Button("Item " + i, prc.contentScroller.transform, false);
@@ -172,8 +164,7 @@ public static class HospitalScenes
         orc.operationButton = Button("Operation", canvas).GetComponent<Button>();
         orc.operationButtonS = Button("Kidney Operation", canvas).GetComponent<Button>();
         orc.boneGameTutorial = Obj("Bone Tutorial", canvas, false);
-        orc.pochkaGameTutorial = Obj("Pochka Tutorial", canvas, false);
-        orc.pochkaGameTutorial.AddComponent<RectTransform>();
+        (orc.pochkaGameTutorial = Obj("Pochka Tutorial", canvas, false)).AddComponent<RectTransform>();
         orc.fadeOutPrefab = FadePrefab();
         var pony = LayingPony(null).transform;
         var parts = new GameObject[5];
@@ -181,8 +172,7 @@ public static class HospitalScenes
         {
             var part = Sprite("Part " + i, pony);
             var lpp = Add<layingPonyPartController>(part);
-            lpp.limbID = i;
-            lpp.boneObject = Obj("Bone", part.transform, false);
+            lpp.limbID = i; lpp.boneObject = Obj("Bone", part.transform, false);
             Sprite("Bone Base", lpp.boneObject.transform);
             for (int k = 0; k < 8; k++)
             {
@@ -234,8 +224,7 @@ public static class HospitalScenes
         Obj("Stone Collision", pochka.transform).AddComponent<BoxCollider2D>();
         pmg.hitButton = Button("Hit", pochka.transform);
         pmg.confirmButton = Button("Confirm", pochka.transform, false);
-        pmg.stripeObject = Obj("Stripe", pochka.transform);
-        pmg.stripeObject.AddComponent<Animator>().enabled = false;
+        (pmg.stripeObject = Obj("Stripe", pochka.transform)).AddComponent<Animator>().enabled = false;
         orc.pochkaUIPrefab = pochka;
     }
 }

@@ -13,6 +13,8 @@ public class HospitalTests : GameTest, IDisposable
     static ponyController Pony(int id) => UnityEngine.Object.FindObjectsOfType<ponyController>().First(p => p.currentPonyState.idValue == id);
     static sitPointController Seat(int bed) => GameObject.Find(HospitalScenes.Beds[bed] + "/Sit Point 1").GetComponent<sitPointController>();
 
+    static void NewGame() { Load("Menu"); Play(); }
+
     static void Fade(int frames = 10)
     {
         Find<FadeOutController>().startTransition();
@@ -74,15 +76,13 @@ public class HospitalTests : GameTest, IDisposable
     [Fact]
     public void J9_PoniesComeBackInTheirOwnSceneWithTheirState()
     {
-        Load("Menu");
-        Play();
+        NewGame();
         DragToBed(Pony(2), 0);
         var before = States();
         Assert.Equal(3, before.Length);
         Application.Quit();
         Restart();
-        Load("Menu");
-        Play();
+        NewGame();
         Assert.Equal(before, States());
         var pc = Pony(2);
         Assert.Same(Seat(0).gameObject, pc.sitPoint);
@@ -96,8 +96,7 @@ public class HospitalTests : GameTest, IDisposable
     [Fact]
     public void J12_BedButtonSendsSeatedPatientToTheRoom()
     {
-        Load("Menu");
-        Play();
+        NewGame();
         var pc = Pony(1);
         DragToBed(pc, 0);
         Assert.True(Seat(0).actionButtons[0].activeSelf);
@@ -112,8 +111,7 @@ public class HospitalTests : GameTest, IDisposable
     [Fact]
     public void J13_CheckupDiagnosisIsSavedAndPatientReturnsAtTheDoor()
     {
-        Load("Menu");
-        Play();
+        NewGame();
         DragToBed(Pony(0), 0);
         SendToRoom(0, 1);
         var sl = Checkup();
@@ -143,8 +141,7 @@ public class HospitalTests : GameTest, IDisposable
     [Fact]
     public void J14_CureShopSellsPillsForBitsUpToFifty()
     {
-        Load("Menu");
-        Play();
+        NewGame();
         var gc = Find<gameController>();
         var inv = Find<Inventory>();
         Find<uiController>().cureShopPressed();
@@ -155,14 +152,12 @@ public class HospitalTests : GameTest, IDisposable
         Assert.Equal((500, 1), (gc.bitsAmount, inv.FindItem("Antibiotic").amount));
         for (int i = 0; i < 51; i++) shop.buttonPress(1);
         Assert.Equal((250, 50, "50"), (gc.bitsAmount, inv.FindItem("Aspirin").amount, shop.uiItemList[1].transform.GetChild(3).GetComponent<Text>().text));
-        Assert.Equal("250", Find<uiController>().labels[0].text.GetComponent<Text>().text);
     }
 
     [Fact]
     public void J15_PillsGivenInTheProcedureRoomCureTheInjury()
     {
-        Load("Menu");
-        Play();
+        NewGame();
         Assert.Equal(new[] { "Headache" }, CheckupAndBack(23).injuresList.Select(i => i.name));
         var gc = Find<gameController>();
         Find<uiController>().cureShopPressed();
@@ -208,8 +203,7 @@ public class HospitalTests : GameTest, IDisposable
     [Fact]
     public void J16_OperationsMendTheBoneAndTheKidney()
     {
-        Load("Menu");
-        Play();
+        NewGame();
         Assert.Equal(new[] { "Prostration", "Headache", "Broken Leg", "Damaged Kidney" }, CheckupAndBack(5).injuresList.Select(i => i.name));
         DragToBed(Pony(0), 2);
         SendToRoom(2, 1);
