@@ -231,7 +231,7 @@ public class uiFollowPony : MonoBehaviour
 			GC.lastLivingRoom = SceneManager.GetActiveScene().name;
 			GC.SAC.playButtonSound();
 			GameObject transitionObject = UnityEngine.Object.Instantiate(ponyTransitionPrefab, Vector3.zero, Quaternion.identity);
-			transitionObject.GetComponent<ponyTransition>().ponyController = PC;
+			transitionObject.GetComponent<ponyTransition>().transferData(PC);
 			GC.SavePonies();
 			Transform parent = UnityEngine.Object.FindObjectOfType<Canvas>().gameObject.transform;
 			GameObject fadeOutObject = UnityEngine.Object.Instantiate(fadeOutPrefab, parent, worldPositionStays: false);

@@ -22,7 +22,7 @@ public class ponyDialer : MonoBehaviour
     {
         if (transform.GetComponent<ponyAI>().currentAIState == ponyAI.AIStateList.Standing || transform.GetComponent<ponyAI>().currentAIState == ponyAI.AIStateList.SittingOnChair)
         {
-            quoteCloud.transform.GetChild(0).GetChild(0).GetComponent<TextMesh>().text = transformQuote(locales.locale[UnityEngine.Random.Range(PONY_QUOTES_START_IDX, 16)]);
+            quoteCloud.transform.GetChild(0).GetChild(0).GetComponent<TextMesh>().text = transformQuote(locales.locale[UnityEngine.Random.Range(PONY_QUOTES_START_IDX, PONY_QUOTES_START_IDX + PONY_QUOTES_LENGTH)]);
             quoteCloud.SetActive(true);
         }
         Invoke("hideQuote", 6);

@@ -203,7 +203,7 @@ public class ponyAI : MonoBehaviour
                 }
                 break;
             case AIStateList.Picking:
-                if (this.gameController.draggablePony != this.PC.gameObject)
+                if (this.gameController.draggablePony != base.transform.GetChild(0).GetChild(0).gameObject)
                 {
                     this.isExecuted = false;
                     if (!this.PC.isOnGround)
