@@ -157,7 +157,7 @@ public static class Host
             gc.furnitureList[c] = new gameController.FurnitureCategory { name = "Category " + c, categoryID = c, items = items };
         }
         gc.locales = Locales();
-        var lists = Obj("Pony Lists", g.transform);
+        var lists = Obj("Pony Lists");
         Add<ponyInjuresList>(lists);
         Add<ponyCureList>(lists);
         Inventory();

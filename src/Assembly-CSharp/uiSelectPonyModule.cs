@@ -186,7 +186,7 @@ public class uiSelectPonyModule : MonoBehaviour
                 GC.draggablePony = null;
                 GC.draggableObject = null;
 
-                CC.focusPony(GC.poniesList[selectedPonyID]);//курсор камеры ставится на выбраную пони
+                CC.focusPony(poniesList[selectedPonyID]);//курсор камеры ставится на выбраную пони
 
                 CC.customFollowMode = true;//позволить игроку перемещать камеру
             }

@@ -9,7 +9,7 @@ public static class PonyScenes
 {
     public static void Install()
     {
-        Scenes["Menu"] = () => { Menu(); Items(Object.FindObjectOfType<Inventory>()); };
+        Scenes["Menu"] = () => { Menu(); Items(Object.FindObjectOfType<Inventory>()); Prefabs(Object.FindObjectOfType<gameController>()); };
         Scenes["TestMapHospital"] = () => { Hospital(); Beds(); Door(); PonyUI(); };
         Scenes["LeftLivingRoom"] = () => { Room(); Bench("Toilet", new Vector3(-8f, 0f, 10.3f), 1, false).sitPoints[0].GetComponent<sitPointController>().isToilet = true; Bench("Bed", new Vector3(8f, 0f, 10.3f), 1, false).sitPoints[0].GetComponent<sitPointController>().isBed = true; };
         Scenes["TestMapBarbershop"] = Barbershop;
@@ -25,6 +25,28 @@ public static class PonyScenes
         it.itemType = GenericUIItem.itemTypes.Food;
         it.frames = new[] { new Sprite() };
         for (int i = 0; i < inv.inventoryContent.Count; i++) { var c = inv.inventoryContent[i]; c.uiSpawnPrefab = p; inv.inventoryContent[i] = c; }
+    }
+
+    // The pony prefabs' mouth colliders and mouth animations (one per emote).
+    static void Prefabs(gameController gc)
+    {
+        foreach (var p in gc.PatientPrefabs.Concat(gc.PetPrefabs))
+        {
+            p.GetComponentsInChildren<Transform>(true).First(t => t.name == "Mouth Collider").gameObject.AddComponent<BoxCollider2D>();
+            var e = p.GetComponent<ponyEmoteController>().emoteList.emotes;
+            for (int i = 0; i < e.Length; i++) e[i].animation = new RuntimeAnimatorController(e[i].name);
+        }
+    }
+
+    // A food lying in the room (one bite).
+    public static GenericItem Food()
+    {
+        var g = Obj("Carrot");
+        Sprite("Sprite", g.transform);
+        var it = Add<GenericItem>(g);
+        it.itemType = GenericItem.itemTypes.Food;
+        it.frames = new[] { new Sprite() };
+        return it;
     }
 
     static void Room() { Ads(); MainCamera(); Map(-20f, 20f, -4f, 12f); GameUI(); PonyUI(); }
