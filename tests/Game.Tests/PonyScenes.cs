@@ -3,37 +3,39 @@ using UnityEngine;
 using UnityEngine.UI;
 using static Host;
 
-// What the host builds for the pony jobs: the HUD's pony windows, the hospital's beds and a door, a living room with
-// toilet and bed, the barbershop chair, the custom screen with its laying pony, an item for the laying pony.
+// What the host builds for the pony jobs: the HUD's pony windows, hospital beds and a door, a living room with
+// toilet and bed, the barbershop chair, the custom screen with its laying pony; prefab details the jobs reach.
 public static class PonyScenes
 {
     public static void Install()
     {
-        Scenes["Menu"] = () => { Menu(); Items(Object.FindObjectOfType<Inventory>()); Prefabs(Object.FindObjectOfType<gameController>()); };
-        Scenes["TestMapHospital"] = () => { Hospital(); Beds(); Door(); PonyUI(); };
-        Scenes["LeftLivingRoom"] = () => { Room(); Bench("Toilet", new Vector3(-8f, 0f, 10.3f), 1, false).sitPoints[0].GetComponent<sitPointController>().isToilet = true; Bench("Bed", new Vector3(8f, 0f, 10.3f), 1, false).sitPoints[0].GetComponent<sitPointController>().isBed = true; };
+        Scenes["Menu"] = () => { Menu(); Prefabs(); };
+        Scenes["TestMapHospital"] = () => { Hospital(); Beds(); PonyUI(); };
+        Scenes["LeftLivingRoom"] = () => { Room(); Seat("Toilet", -8f).isToilet = true; Seat("Bed", 8f).isBed = true; };
         Scenes["TestMapBarbershop"] = Barbershop;
         Scenes["Construction_CustomScreen"] = CustomScreen;
     }
 
-    // Every inventory item's custom-screen prefab: a one-bite food.
-    static void Items(Inventory inv)
+    static Image Img(string n, Transform p) => Obj(n, p).AddComponent<Image>();
+    static SpriteRenderer SR(string n, Transform p) => Sprite(n, p).GetComponent<SpriteRenderer>();
+    static Image[] Imgs(string n, Transform p, int count) => Enumerable.Range(0, count).Select(i => { var g = Img(n + i, p); g.gameObject.SetActive(false); return g; }).ToArray();
+    static sitPointController Seat(string name, float x) => Bench(name, new Vector3(x, 0f, 10.3f), 1, false).sitPoints[0].GetComponent<sitPointController>();
+    static void Room() { Ads(); MainCamera(); Map(-20f, 20f, -4f, 12f); GameUI(); PonyUI(); }
+
+    // Inventory items' custom-screen prefab (a one-bite food); pony mouths with colliders and one animation per emote.
+    static void Prefabs()
     {
+        var inv = Object.FindObjectOfType<Inventory>();
+        var gc = Object.FindObjectOfType<gameController>();
         var p = Engine.CreatePrefab("Apple UI");
         Sprite("Sprite", p.transform);
         var it = Add<GenericUIItem>(p);
-        it.itemType = GenericUIItem.itemTypes.Food;
-        it.frames = new[] { new Sprite() };
+        it.itemType = GenericUIItem.itemTypes.Food; it.frames = new[] { new Sprite() };
         for (int i = 0; i < inv.inventoryContent.Count; i++) { var c = inv.inventoryContent[i]; c.uiSpawnPrefab = p; inv.inventoryContent[i] = c; }
-    }
-
-    // The pony prefabs' mouth colliders and mouth animations (one per emote).
-    static void Prefabs(gameController gc)
-    {
-        foreach (var p in gc.PatientPrefabs.Concat(gc.PetPrefabs))
+        foreach (var pony in gc.PatientPrefabs.Concat(gc.PetPrefabs))
         {
-            p.GetComponentsInChildren<Transform>(true).First(t => t.name == "Mouth Collider").gameObject.AddComponent<BoxCollider2D>();
-            var e = p.GetComponent<ponyEmoteController>().emoteList.emotes;
+            pony.GetComponentsInChildren<Transform>(true).First(t => t.name == "Mouth Collider").gameObject.AddComponent<BoxCollider2D>();
+            var e = pony.GetComponent<ponyEmoteController>().emoteList.emotes;
             for (int i = 0; i < e.Length; i++) e[i].animation = new RuntimeAnimatorController(e[i].name);
         }
     }
@@ -41,17 +43,13 @@ public static class PonyScenes
     // A food lying in the room (one bite).
     public static GenericItem Food()
     {
-        var g = Obj("Carrot");
-        Sprite("Sprite", g.transform);
-        var it = Add<GenericItem>(g);
-        it.itemType = GenericItem.itemTypes.Food;
-        it.frames = new[] { new Sprite() };
+        var it = Add<GenericItem>(Obj("Carrot"));
+        Sprite("Sprite", it.transform);
+        it.itemType = GenericItem.itemTypes.Food; it.frames = new[] { new Sprite() };
         return it;
     }
 
-    static void Room() { Ads(); MainCamera(); Map(-20f, 20f, -4f, 12f); GameUI(); PonyUI(); }
-
-    // The patient beds the arrow points at, each with an action button on its seat; a door to the living room.
+    // The beds the patient arrow points at (an action button on each seat) and a door to the living room.
     static void Beds()
     {
         float x = -14f;
@@ -61,10 +59,6 @@ public static class PonyScenes
             s.GetComponent<sitPointController>().actionButtons = new[] { Obj("Action", s.transform, false) };
             Obj("World Arrow", s.transform.parent, false); Obj("Arrow Icon", s.transform.parent, false);
         }
-    }
-
-    static void Door()
-    {
         var d = Obj("Door Left Room");
         d.tag = "Door";
         d.AddComponent<BoxCollider2D>();
@@ -73,59 +67,50 @@ public static class PonyScenes
         t.sceneName = "LeftLivingRoom"; t.fadeOutPrefab = FadePrefab();
     }
 
-    static GameObject[] Buttons(Transform parent, int n) => Enumerable.Range(0, n).Select(i =>
-    {
-        var b = Obj("Button " + i, parent, false);
-        Obj("Background", b.transform).AddComponent<Image>(); Obj("Icon", b.transform, false).AddComponent<Image>();
-        return b;
-    }).ToArray();
-
-    static Text[] Texts(string n, Transform parent, int count) => Enumerable.Range(0, count).Select(i => Obj(n + i, parent, false).AddComponent<Text>()).ToArray();
-    static Image[] Images(string n, Transform parent, int count) => Enumerable.Range(0, count).Select(i => Obj(n + i, parent, false).AddComponent<Image>()).ToArray();
-
-    // The HUD's pony windows (follow panel, wardrobe, create pony, status window) and the overlap guard.
+    // The HUD's pony windows (follow panel, wardrobe, create pony, status window at the canvas's child 1) and the overlap guard.
     static void PonyUI()
     {
         var ui = Object.FindObjectOfType<uiController>();
         var canvas = Object.FindObjectOfType<Canvas>().transform;
         var tut = Add<uiTutorialSelector>(Obj("Tutorial", canvas));
-        tut.tutorialList = new[] { new uiTutorialSelector.tutorialEntry { name = "Pony", location = new string[0], prefab = Obj("Tutorial Slides", canvas, false) } };
-        tut.buttonImage = Obj("Tutorial Button", canvas, false).AddComponent<Image>();
+        tut.tutorialList = new[] { new uiTutorialSelector.tutorialEntry { location = new string[0], prefab = Obj("Slides", canvas, false) } };
+        tut.buttonImage = Img("Tutorial Button", canvas);
         Add<uiOverlapController>(Obj("Overlap Controller", canvas)).tutorialController = tut;
 
         var f = Add<uiFollowPony>(ui.followPonyWindow);
         Widgets(f, f.transform, "background");
+        var h = f.healthStatsWindow.transform;
         f.hiddenObjects = new[] { ui.buttons };
-        f.injureLabelList = Texts("Injure", f.healthStatsWindow.transform, 4); f.injureIconList = Images("Injure Icon", f.healthStatsWindow.transform, 4);
-        f.cureLabelList = Texts("Cure", f.healthStatsWindow.transform, 4); f.cureIconList = Images("Cure Icon", f.healthStatsWindow.transform, 4);
+        f.injureLabelList = Imgs("Injure", h, 4).Select(i => i.gameObject.AddComponent<Text>()).ToArray(); f.injureIconList = Imgs("Injure Icon", h, 4);
+        f.cureLabelList = Imgs("Cure", h, 4).Select(i => i.gameObject.AddComponent<Text>()).ToArray(); f.cureIconList = Imgs("Cure Icon", h, 4);
         f.ponyTransitionPrefab = Engine.CreatePrefab("Pony Transition");
         Add<ponyTransition>(f.ponyTransitionPrefab); Add<ponyHealthStats>(f.ponyTransitionPrefab);
         f.fadeOutPrefab = FadePrefab();
 
-        foreach (var w in new MonoBehaviour[] { Add<uiHatSelectionWindow>(ui.hatSelectionWindow), Add<uiClothSelectionWindow>(ui.clothSelectionWindow), Add<uiGlassSelectionWindow>(ui.glassesSelectionWindow) })
+        foreach (dynamic w in new MonoBehaviour[] { Add<uiHatSelectionWindow>(ui.hatSelectionWindow), Add<uiClothSelectionWindow>(ui.clothSelectionWindow), Add<uiGlassSelectionWindow>(ui.glassesSelectionWindow) })
         {
-            dynamic d = w;
-            d.buttons = Buttons(w.transform, 12);
-            d.normalBackground = new Sprite(); d.selectedBackground = new Sprite(); d.emptySprite = new Sprite();
-            d.buttons[0].transform.GetChild(1).GetComponent<Image>().sprite = d.emptySprite;
+            Transform t = w.transform;
+            w.buttons = Enumerable.Range(0, 12).Select(i => { var b = Obj("Button " + i, t, false); Img("Background", b.transform); Imgs("Icon", b.transform, 1); return b; }).ToArray();
+            w.normalBackground = new Sprite(); w.selectedBackground = new Sprite(); w.emptySprite = new Sprite();
+            ((GameObject)w.buttons[0]).transform.GetChild(1).GetComponent<Image>().sprite = w.emptySprite;
         }
 
         var c = Add<uiCreatePonyWindow>(ui.createPonyLayer);
-        c.animalPartsList = Enumerable.Range(0, 3).Select(i => new uiCreatePonyWindow.animalParts { hairPart = i == 1 ? null : Sprite("Hair " + i, c.transform).GetComponent<SpriteRenderer>(), bodyPart = Sprite("Body " + i, c.transform).GetComponent<SpriteRenderer>(), eyesPart = Sprite("Eyes " + i, c.transform).GetComponent<SpriteRenderer>() }).ToArray();
-        c.animalButtons = Enumerable.Range(0, 3).Select(i => new uiCreatePonyWindow.animalSelector { hair = Obj("Hair Icon", c.transform).AddComponent<Image>(), body = Obj("Body Icon", c.transform).AddComponent<Image>(), eyes = Obj("Eyes Icon", c.transform).AddComponent<Image>(), background = Obj("Animal " + i, c.transform).AddComponent<Image>() }).ToArray();
+        var ct = c.transform;
+        c.animalPartsList = Enumerable.Range(0, 3).Select(i => new uiCreatePonyWindow.animalParts { hairPart = i == 1 ? null : SR("Hair", ct), bodyPart = SR("Body", ct), eyesPart = SR("Eyes", ct) }).ToArray();
+        c.animalButtons = Enumerable.Range(0, 3).Select(i => new uiCreatePonyWindow.animalSelector { hair = Img("Hair", ct), body = Img("Body", ct), eyes = Img("Eyes", ct), background = Img("Animal " + i, ct) }).ToArray();
         c.selectedIcon = new Sprite(); c.normalIcon = new Sprite();
-        c.animalsToRendering = Enumerable.Range(0, 3).Select(i => Obj("Preview " + i, c.transform)).ToArray();
+        c.animalsToRendering = Enumerable.Range(0, 3).Select(i => Obj("Preview " + i, ct)).ToArray();
         c.animalPrefabs = Object.FindObjectOfType<gameController>().PetPrefabs;
-        c.confirmButton = Obj("Confirm", c.transform);
+        Widgets(c, ct, "confirmButton");
 
         var s = Add<uiStatusWindowController>(Obj("Status Window", canvas, false));
         s.transform.SetSiblingIndex(1);
-        Widgets(s, s.transform, "waterBar", "foodBar", "sleepBar", "toiletBar", "moodBar", "healthBar", "expBar", "ponyNameLabel", "ponyLevelLabel");
-        foreach (var b in new[] { s.waterBar, s.foodBar, s.sleepBar, s.toiletBar, s.moodBar, s.healthBar, s.expBar }) b.AddComponent<Image>();
-        s.ponyNameLabel.AddComponent<Text>(); s.ponyLevelLabel.AddComponent<Text>();
+        Widgets(s, s.transform);
+        foreach (var g in typeof(uiStatusWindowController).GetFields().Select(x => x.GetValue(s) as GameObject).Where(g => g != null)) g.AddComponent(g.name.EndsWith("Bar") ? typeof(Image) : typeof(Text));
         s.barShader = Shader.Find("Bar");
-        s.injureLabelList = Texts("Injure", s.transform, 4).Select(t => t.gameObject).ToArray();
-        s.icon = new uiStatusWindowController.PonyIcon { baseHeadSprite = Obj("Head", s.transform).AddComponent<Image>(), baseBodySprite = Images("Body", s.transform, 2), baseEyeLSprite = Obj("Eye L", s.transform).AddComponent<Image>(), baseEyeRSprite = Obj("Eye R", s.transform).AddComponent<Image>() };
+        s.injureLabelList = Imgs("Injure", s.transform, 4).Select(i => i.gameObject.AddComponent<Text>().gameObject).ToArray();
+        s.icon = new uiStatusWindowController.PonyIcon { baseHeadSprite = Img("Head", s.transform), baseBodySprite = Imgs("Body", s.transform, 2), baseEyeLSprite = Img("Eye L", s.transform), baseEyeRSprite = Img("Eye R", s.transform) };
     }
 
     // The barbershop: a chair whose colour button opens the custom pony layer (customRoomController) over the HUD.
@@ -137,12 +122,12 @@ public static class PonyScenes
         var m = Add<uiMirrorGUI>(Obj("Panel", layer.transform));
         m.mainFlipPanel = m.gameObject;
         var c = Add<customRoomController>(layer);
+        c.mainGUILayer = ui.buttons;
         Widgets(c, layer.transform, "hairSelectorObject");
         for (int i = 0; i < 4; i++) Obj("Hair " + i, c.hairSelectorObject.transform).AddComponent<Text>();
-        c.mainGUILayer = ui.buttons;
         c.CCP = Add<CUIColorPicker>(Obj("Color Picker", layer.transform));
-        Obj("Picked", c.CCP.transform).AddComponent<Image>();
-        var seat = Bench("Barber Chair", new Vector3(2f, 0f, 10.3f), 1, false).sitPoints[0].GetComponent<sitPointController>();
+        Img("Picked", c.CCP.transform);
+        var seat = Seat("Barber Chair", 2f);
         seat.isBarbershop = true; seat.mainGUILayer = ui.buttons; seat.customGUILayer = layer;
         seat.actionButtons = new[] { Obj("Color Button", seat.transform, false) };
     }
@@ -151,23 +136,22 @@ public static class PonyScenes
     static void CustomScreen()
     {
         Ads(); MainCamera();
-        var canvas = Canvas();
+        var canvas = Canvas().transform;
         var l = Add<livingRoomController>(Obj("Living Room Controller"));
-        l.contentScroller = Obj("Content", canvas.transform);
+        l.contentScroller = Obj("Content", canvas);
         l.contentScroller.AddComponent<RectTransform>();
         l.contentButtons = Enumerable.Range(0, 6).Select(i => { var b = Obj("Item " + i, l.contentScroller.transform, false); b.AddComponent<RectTransform>(); b.AddComponent<Image>(); Add<livingRoomButton>(b); return b; }).ToArray();
         l.fadeOutPrefab = FadePrefab();
-        l.hatButtonSprites = new[] { new Sprite(), new Sprite() }; l.clothButtonSprites = new[] { new Sprite(), new Sprite() }; l.glassButtonSprites = new[] { new Sprite(), new Sprite() };
-        Widgets(l, canvas.transform, "hatButton", "clothButton", "glassButton");
+        Sprite[] Two() => new[] { new Sprite(), new Sprite() };
+        l.hatButtonSprites = Two(); l.clothButtonSprites = Two(); l.glassButtonSprites = Two();
+        Widgets(l, canvas, "hatButton", "clothButton", "glassButton");
         var pony = Obj("Laying Pony");
         var lp = Add<layingPonyController>(pony);
-        var head = Obj("Head", pony.transform);
-        foreach (var f in typeof(layingPonyController).GetFields().Where(x => x.FieldType == typeof(SpriteRenderer))) f.SetValue(lp, Sprite(f.Name, head.transform).GetComponent<SpriteRenderer>());
+        var head = Obj("Head", pony.transform).transform;
+        foreach (var f in typeof(layingPonyController).GetFields().Where(x => x.FieldType == typeof(SpriteRenderer))) f.SetValue(lp, SR(f.Name, head));
         lp.operationRoomAccessoriesRoot = Obj("Operation Accessories", pony.transform);
-        var snd = Obj("Sound Emitter", pony.transform);
-        snd.AddComponent<AudioSource>();
-        lp.soundEmitter = Add<audioController>(snd);
-        var mouth = Obj("Mouth Collider", Obj("Jaw", head.transform).transform);
+        lp.soundEmitter = Audio("Sound Emitter", pony.transform);
+        var mouth = Obj("Mouth Collider", Obj("Jaw", head).transform);
         mouth.tag = "Mouth";
         mouth.AddComponent<BoxCollider2D>();
     }
