@@ -51,18 +51,10 @@ public class PonyTests : GameTest, IDisposable
         return GC.poniesList.Last().GetComponent<ponyController>();
     }
 
-    // A save owning the given hats/clothes/glasses; Menu, Play.
-    static void Begin(params string[] owned) => Start(owned.Select(k => (k, (object)1)).ToArray());
-
-    // Quit, values written to the save, a second start.
-    static void SecondStart(params (string key, object value)[] saved)
+    // Menu, Play on a save holding the given values (second: a first start and Quit before).
+    static void Start(bool second, params (string key, object value)[] saved)
     {
-        Application.Quit();
-        Start(saved);
-    }
-
-    static void Start((string key, object value)[] saved)
-    {
+        if (second) { Start(false); Application.Quit(); }
         foreach (var (k, v) in saved) if (v is float f) PlayerPrefs.SetFloat(k, f); else PlayerPrefs.SetInt(k, (int)v);
         PlayerPrefs.Save();
         Restart();
@@ -77,7 +69,7 @@ public class PonyTests : GameTest, IDisposable
     [Fact]
     public void J10_DragPonyToSeatsToiletAndBed()
     {
-        Begin();
+        Start(false);
         var p = Pony(0);
         var bed = Seat("Checkup Bed");
         Assert.Equal(AI.Picking, Drag(p, bed, Seat("Hospital Bench 1")));
@@ -103,8 +95,7 @@ public class PonyTests : GameTest, IDisposable
     [Fact]
     public void J11_NeedsFallWarningsCloudAndQuotes()
     {
-        Begin();
-        SecondStart(Checked(0, 5).Concat(Checked(1, 0)).ToArray());
+        Start(true, Checked(0, 5).Concat(Checked(1, 0)).ToArray());
         var pet = CreatePet();
         var food = pet.currentPonyState.foodValue; Engine.Frames(10);
         Assert.Equal(food - 10 * 0.0025f, pet.currentPonyState.foodValue, 0.001);
@@ -126,8 +117,7 @@ public class PonyTests : GameTest, IDisposable
     [Fact]
     public void J17_PonyPanelNeedsInjuresCuresFollowClose()
     {
-        Begin();
-        SecondStart(Checked(0, 0, 5));
+        Start(true, Checked(0, 0, 5));
         var (p, ui, cam) = (Pony(0), Find<uiController>(), Find<cameraController>());
         p.followPonyPressed(); Engine.Frames(2);
         var w = Find<uiFollowPony>();
@@ -150,7 +140,7 @@ public class PonyTests : GameTest, IDisposable
     [Fact]
     public void J18_WardrobeListsOwnedItemsAndDressesPony()
     {
-        Begin("hatState_2", "hatState_5", "clothState_1", "glassesState_3");
+        Start(false, ("hatState_2", 1), ("hatState_5", 1), ("clothState_1", 1), ("glassesState_3", 1));
         var p = Pony(0);
         p.followPonyPressed();
         var w = Find<uiFollowPony>();
@@ -173,8 +163,7 @@ public class PonyTests : GameTest, IDisposable
     [Fact]
     public void J19_CustomScreenShowHideFeedAndBack()
     {
-        Begin();
-        SecondStart(("foodValue_0", 40f), ("currentHat_0", 2));
+        Start(true, ("foodValue_0", 40f), ("currentHat_0", 2));
         Pony(0).followPonyPressed();
         Find<uiFollowPony>().customPressed();
         Fade();
@@ -199,7 +188,7 @@ public class PonyTests : GameTest, IDisposable
     [Fact]
     public void J20_BarbershopHairAndColoursSaved()
     {
-        Begin();
+        Start(false);
         SceneManager.LoadScene("TestMapBarbershop"); Engine.Frames(5);
         var pet = CreatePet();
         Drag(pet, Seat("Barber Chair"));
@@ -224,7 +213,7 @@ public class PonyTests : GameTest, IDisposable
     [Fact]
     public void J21_CreatePonyForBits()
     {
-        Begin();
+        Start(false);
         var ui = Find<uiController>();
         ui.createPonyPressed();
         var w = Find<uiCreatePonyWindow>();
@@ -243,7 +232,7 @@ public class PonyTests : GameTest, IDisposable
     [Fact]
     public void J22_SelectorPagesAndFocusAfterPonyLeft()
     {
-        Begin();
+        Start(false);
         var pets = new[] { CreatePet(), CreatePet() };
         var sel = Find<uiSelectPonyModule>();
         Drag(Pony(1), null, GameObject.Find("Hospital Bench 1/Sit Point 2").GetComponent<sitPointController>(), GameObject.Find("Door Left Room")); Engine.Frame();
@@ -261,8 +250,7 @@ public class PonyTests : GameTest, IDisposable
     [Fact]
     public void J23_StatusWindowShowsNeedsAndLevel()
     {
-        Begin();
-        SecondStart(Checked(0, 1));
+        Start(true, Checked(0, 1));
         Find<uiController>().statsButtonPressed(); Engine.Frame();
         var s = Find<uiStatusWindowController>();
         float Bar(GameObject b) => b.GetComponent<Image>().material.GetFloat("_MaxX");
@@ -275,9 +263,10 @@ public class PonyTests : GameTest, IDisposable
     [Fact]
     public void J24_LoadedPetWearsItsLookAndEmotes()
     {
-        Begin();
+        Start(false);
         var id = CreatePet().currentPonyState.idValue;
-        SecondStart(($"currentHat_{id}", 4), ($"currentCloth_{id}", 2), ($"currentGlasses_{id}", 1), ($"currentHair_{id}", 3), ($"ponyBodyColor_g_{id}", 7), ($"moodValue_{id}", 20f));
+        Application.Quit();
+        Start(false, ($"currentHat_{id}", 4), ($"currentCloth_{id}", 2), ($"currentGlasses_{id}", 1), ($"currentHair_{id}", 3), ($"ponyBodyColor_g_{id}", 7), ($"moodValue_{id}", 20f));
         var pet = Pony(id);
         var cloth = pet.GetComponent<ponyClothController>();
         string Mouth() => pet.GetComponent<ponyEmoteController>().mouthAnimator.runtimeAnimatorController.name;
