@@ -3,8 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using static Host;
 
-// What the host builds for the pony jobs: the HUD's pony windows, hospital beds and a door, a living room with
-// toilet and bed, the barbershop chair, the custom screen with its laying pony; prefab details the jobs reach.
+// What the host builds for the pony jobs (J10, J11, J17-J24) on top of Host's scenes.
 public static class PonyScenes
 {
     public static void Install()
@@ -22,7 +21,7 @@ public static class PonyScenes
     static sitPointController Seat(string name, float x) => Bench(name, new Vector3(x, 0f, 10.3f), 1, false).sitPoints[0].GetComponent<sitPointController>();
     static void Room() { Ads(); MainCamera(); Map(-20f, 20f, -4f, 12f); GameUI(); PonyUI(); }
 
-    // Inventory items' custom-screen prefab (a one-bite food); pony mouths with colliders and one animation per emote.
+    // Items' custom-screen prefab (a food); pony mouth colliders; one mouth animation per emote.
     static void Prefabs()
     {
         var inv = Object.FindObjectOfType<Inventory>();
@@ -49,7 +48,7 @@ public static class PonyScenes
         return it;
     }
 
-    // The beds the patient arrow points at (an action button on each seat) and a door to the living room.
+    // The beds the patient arrow points at (action button on each seat), a door to the living room.
     static void Beds()
     {
         float x = -14f;
@@ -67,7 +66,7 @@ public static class PonyScenes
         t.sceneName = "LeftLivingRoom"; t.fadeOutPrefab = FadePrefab();
     }
 
-    // The HUD's pony windows (follow panel, wardrobe, create pony, status window at the canvas's child 1) and the overlap guard.
+    // HUD pony windows (follow, wardrobe, create, status window as the canvas's child 1), overlap guard.
     static void PonyUI()
     {
         var ui = Object.FindObjectOfType<uiController>();
@@ -113,7 +112,7 @@ public static class PonyScenes
         s.icon = new uiStatusWindowController.PonyIcon { baseHeadSprite = Img("Head", s.transform), baseBodySprite = Imgs("Body", s.transform, 2), baseEyeLSprite = Img("Eye L", s.transform), baseEyeRSprite = Img("Eye R", s.transform) };
     }
 
-    // The barbershop: a chair whose colour button opens the custom pony layer (customRoomController) over the HUD.
+    // A chair whose colour button opens the custom pony layer (customRoomController) over the HUD.
     static void Barbershop()
     {
         Room();
@@ -132,7 +131,7 @@ public static class PonyScenes
         seat.actionButtons = new[] { Obj("Color Button", seat.transform, false) };
     }
 
-    // Construction_CustomScreen: the item list, show/hide buttons and the laying pony (its mouth collider 3 levels down).
+    // Item list, show/hide buttons, the laying pony (mouth collider 3 levels down).
     static void CustomScreen()
     {
         Ads(); MainCamera();

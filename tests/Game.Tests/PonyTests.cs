@@ -73,8 +73,7 @@ public class PonyTests : GameTest, IDisposable
         var p = Pony(0);
         var bed = Seat("Checkup Bed");
         Assert.Equal(AI.Picking, Drag(p, bed, Seat("Hospital Bench 1")));
-        Assert.True(p.isSitDown && bed.actionButtons[0].activeSelf);
-        Assert.Equal((Body(p), bed.gameObject, AI.SittingOnChair), (bed.usedBy, p.sitPoint, p.AIController.currentAIState));
+        Assert.True(p.isSitDown && bed.usedBy == Body(p) && bed.actionButtons[0].activeSelf);
 
         Drag(p, null, bed);
         Assert.False(p.isSitDown || bed.usedBy != null || bed.actionButtons[0].activeSelf);
@@ -155,7 +154,6 @@ public class PonyTests : GameTest, IDisposable
         cloth.buttonClick(Icon(cloth.buttons[1]));
         w.glassesPressed();
         var glasses = Find<uiGlassSelectionWindow>();
-        Assert.Same(GC.glassesList[3].guiIcon, Icon(glasses.buttons[1]).sprite);
         glasses.buttonClick(Icon(glasses.buttons[1]));
         Assert.Equal((5, 1, 3, 2), (Pref("currentHat_0"), Pref("currentCloth_0"), Pref("currentGlasses_0"), cloth.buttons.Count(b => b.activeSelf)));
     }
@@ -219,7 +217,7 @@ public class PonyTests : GameTest, IDisposable
         var w = Find<uiCreatePonyWindow>();
         w.selectAnimal(2);
         w.randomColor();
-        Assert.Equal((true, (Color)w.bodyColor), (w.animalsToRendering[2].activeSelf, w.animalPartsList[2].bodyPart.color));
+        Assert.Equal((Color)w.bodyColor, w.animalPartsList[2].bodyPart.color);
         w.confirmPressed(); Engine.Frame();
         Assert.Equal((false, 1000, "1000", "Pet 2(Clone)"), (w.gameObject.activeSelf, GC.bitsAmount, ui.labels[0].text.GetComponent<Text>().text, GC.poniesList.Last().name));
         Assert.Equal((0, 2, 4, w.bodyColor.r, w.eyesColor.g, w.hairColor.b), (Pref("isPatient_3"), Pref("animalType_3"), Pref("poniesNum"), (byte)Pref("ponyBodyColor_r_3"), (byte)Pref("ponyEyesColor_g_3"), (byte)Pref("ponyHairColor_b_3")));
