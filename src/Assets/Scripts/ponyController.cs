@@ -813,7 +813,7 @@ public class ponyController : MonoBehaviour
                     if (sitPoint.GetComponent<sitPointController>().usedBy == transform.GetChild(0).GetChild(0).gameObject)
                     {
                         gameObject.transform.position = new Vector3(sitPoint.transform.position.x, sitPoint.transform.position.y, sitPoint.transform.position.z);
-                        if (sitPoint.GetComponent<sitPointController>().actionButtons.Length > 0)
+                        if (sitPoint.GetComponent<sitPointController>().actionButtons.Length > 0 && (!sitPoint.GetComponent<sitPointController>().isPatientOnly || currentPonyState.isPatient))
                         {
                             for (int i = 0; i < sitPoint.GetComponent<sitPointController>().actionButtons.Length; ++i)
                             {
