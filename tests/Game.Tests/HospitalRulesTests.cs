@@ -15,11 +15,11 @@ public class HospitalRulesTests : GameTest, IDisposable
 
     static void Fade() { Find<FadeOutController>().startTransition(); Engine.Frames(10); }
 
-    // The player drags the patient onto the checkup bed and presses its button; the fade's animation event loads the room.
-    static void ToCheckup(int id)
+    // The player drags the patient onto a bed and presses its button; the fade's animation event loads the room (Random seeded).
+    static void ToRoom(int id, int bed = 0)
     {
         var pc = UnityEngine.Object.FindObjectsOfType<ponyController>().First(p => p.currentPonyState.idValue == id);
-        var seat = GameObject.Find(HospitalScenes.Beds[0] + "/Sit Point 1").GetComponent<sitPointController>();
+        var seat = GameObject.Find(HospitalScenes.Beds[bed] + "/Sit Point 1").GetComponent<sitPointController>();
         var body = pc.transform.GetChild(0).GetChild(0).gameObject;
         body.SendMessage("OnMouseDown");
         Engine.Frame();
@@ -28,11 +28,11 @@ public class HospitalRulesTests : GameTest, IDisposable
         Engine.Frames(2);
         seat.bedButtonPressed();
         Engine.Frame();
+        UnityEngine.Random.InitState(23);
         Fade();
     }
 
     // Diagnosis limits: temperature > 37.1 Cold; < 36, pulse < 50 or pressure-high < 100 Prostration; > 125/80 Headache.
-    // The checkup room's tool ranges (inspector) are narrowed to one value each, so the tools measure just that.
     [Theory]
     [InlineData(37.11f, 50, 100, 80, "Cold")]
     [InlineData(36.01f, 49, 125, 80, "Prostration")]
@@ -41,6 +41,20 @@ public class HospitalRulesTests : GameTest, IDisposable
     [InlineData(36.6f, 50, 126, 80, "Headache")]
     [InlineData(36.6f, 50, 100, 81, "Headache")]
     public void DiagnosisFollowsTheMeasureLimits(float t, int pulse, int high, int low, string diagnosis)
+    {
+        Measures(t, pulse, high, low);
+        Load("Menu"); Play();
+        ToRoom(0);
+        var sl = Checkup();
+        var cc = Find<checkupController>();
+        cc.getMeasures(out int h, out int l, out float tm, out int p);
+        Assert.Equal((pulse, high, low), (p, h, l));
+        Assert.InRange(tm, t, t + 0.004f);
+        Assert.Equal(new[] { diagnosis }, sl.injuresList.Where(i => i.healingType == "Cure").Select(i => i.name));
+    }
+
+    // The checkup room's tool ranges (inspector) narrowed to one value each, so the tools measure just that.
+    static void Measures(float t, int pulse, int high, int low)
     {
         var room = Host.Scenes[HospitalScenes.Rooms[0]];
         Host.Scenes[HospitalScenes.Rooms[0]] = () =>
@@ -52,8 +66,11 @@ public class HospitalRulesTests : GameTest, IDisposable
             c.bloodPressureHLimit = new[] { high + 10, 110, 130, high - 10 };
             c.bloodPressureLLimit = new[] { low + 10, 60, 90, low - 10 };
         };
-        Load("Menu"); Play();
-        ToCheckup(0);
+    }
+
+    // The three tool buttons, each measuring until its button turns off, then the OK button.
+    static uiSolutionLayerController Checkup()
+    {
         var cc = Find<checkupController>();
         foreach (var (spawn, button) in new (Action, GameObject)[] { (cc.SpawnThermometer, cc.thermometerButton), (cc.SpawnTonometer, cc.tonometerButton), (cc.SpawnStethoscope, cc.stethoscopeButton) })
         {
@@ -61,11 +78,55 @@ public class HospitalRulesTests : GameTest, IDisposable
             for (int i = 0; i < 3000 && button.GetComponent<Button>().interactable; i++) Engine.Frame();
         }
         Engine.Frame();
-        cc.getMeasures(out int h, out int l, out float tm, out int p);
-        Assert.Equal((pulse, high, low), (p, h, l));
-        Assert.InRange(tm, t, t + 0.004f);
         cc.confirmClicked();
         Engine.Frame();
-        Assert.Equal(new[] { diagnosis }, Find<uiSolutionLayerController>().injuresList.Where(i => i.healingType == "Cure").Select(i => i.name));
+        return Find<uiSolutionLayerController>();
+    }
+
+    // Cure shop and procedure room: a buy with bits just equal to the price goes through and the room's list shows it;
+    // a pill whose last one is taken leaves the list; one pill in hand at a time; doses count per cure, so only the
+    // injury whose own cure is complete goes.
+    [Fact]
+    public void DosesCountPerCureAndTheRoomShopSellsAtExactPrice()
+    {
+        Measures(36.6f, 50, 99, 81);
+        Load("Menu"); Play();
+        ToRoom(0);
+        Checkup().ConfirmSolution();
+        Engine.Frame();
+        Fade();
+        var gc = Find<gameController>();
+        Find<uiController>().cureShopPressed();
+        Engine.Frame();
+        var shop = Find<cureShopController>();
+        shop.buttonPress(0);
+        for (int i = 0; i < 50; i++) shop.buttonPress(1);
+        for (int i = 0; i < 49; i++) shop.buttonPress(3);
+        Assert.Equal(5, gc.bitsAmount);
+        ToRoom(0, 1);
+        var prc = Find<procedureRoomController>();
+        Assert.Equal("Belkozin,Aspirin 4,4", string.Join(",", prc.CNL) + " " + string.Join(",", prc.CAL));
+        GameObject.Find("Canvas").transform.Find("Cure Shop").gameObject.SetActive(true);
+        Engine.Frame();
+        Find<cureShopController>().buttonPress(3);
+        int Row(string cure) => prc.itemsByCategory.FindIndex(x => x.name == cure);
+        Assert.Equal((0, "50"), (gc.bitsAmount, prc.contentButtons[Row("Belkozin")].transform.GetChild(1).GetComponent<Text>().text));
+
+        var inv = Find<Inventory>();
+        var mouth = GameObject.Find("Laying Pony/Head/Face/Mouth").GetComponent<Collider2D>();
+        foreach (var cure in new[] { "Belkozin", "Antibiotic", "Aspirin", "Aspirin", "Aspirin", "Aspirin" })
+        {
+            prc.spawnObject(prc.contentButtons[Row(cure)].GetComponent<livingRoomButton>());
+            Engine.Frame();
+            if (cure == "Antibiotic")
+            {
+                prc.spawnObject(prc.contentButtons[Row("Aspirin")].GetComponent<livingRoomButton>());
+                Assert.Equal((-1, 50), (Row("Antibiotic"), inv.FindItem("Aspirin").amount));
+            }
+            gc.uiObjectInstance.SendMessage("OnTriggerStay2D", mouth);
+            Engine.Frames(70);
+        }
+        Assert.Equal(new[] { "Prostration" }, Find<ponyTransition>().healthStatsComponent.injureList.Select(i => i.name));
+        Assert.Equal("Belkozin 3", string.Join(",", prc.CNL) + " " + string.Join(",", prc.CAL));
     }
 }
