@@ -129,4 +129,23 @@ public class HospitalRulesTests : GameTest, IDisposable
         Assert.Equal(new[] { "Prostration" }, Find<ponyTransition>().healthStatsComponent.injureList.Select(i => i.name));
         Assert.Equal("Belkozin 3", string.Join(",", prc.CNL) + " " + string.Join(",", prc.CAL));
     }
+
+    // A patient found healthy is sent home: RemovePony deletes every key the game saved for it.
+    [Fact]
+    public void PatientSentHomeLeavesNoSavedKey()
+    {
+        Measures(36.6f, 60, 110, 70);
+        Load("Menu"); Play();
+        ToRoom(0);
+        var sl = Checkup();
+        var pony = Keys0();
+        sl.ConfirmSolution();
+        Assert.Equal(new string[0], Keys0());
+        Assert.Equal(37, pony.Length);
+    }
+
+    // Saved keys of pony 0: ending in _0 or DSP0, or starting with pony_0_; not the world's item lists.
+    string[] Keys0() => JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(Path.Combine(Prefs, "PlayerPrefs.json"))).Keys
+        .Where(k => (k.EndsWith("_0") || k.EndsWith("DSP0") || k.StartsWith("pony_0_")) && !new[] { "inv_slot", "hatState", "clothState", "glassesState" }.Any(k.StartsWith))
+        .OrderBy(k => k).ToArray();
 }
