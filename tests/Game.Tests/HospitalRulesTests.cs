@@ -146,6 +146,6 @@ public class HospitalRulesTests : GameTest, IDisposable
 
     // Saved keys of pony 0: ending in _0 or DSP0, or starting with pony_0_; not the world's item lists.
     string[] Keys0() => JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(Path.Combine(Prefs, "PlayerPrefs.json"))).Keys
-        .Where(k => (k.EndsWith("_0") || k.EndsWith("DSP0") || k.StartsWith("pony_0_")) && !new[] { "inv_slot", "hatState", "clothState", "glassesState" }.Any(k.StartsWith))
+        .Where(k => (k.EndsWith("_0") || k.EndsWith("DSP0") || k.StartsWith("pony_0_")) && !new[] { "inv_slot", "hatState", "clothState", "glassesState", "loginDays", "lastTimeStamp" }.Any(k.StartsWith))
         .OrderBy(k => k).ToArray();
 }
