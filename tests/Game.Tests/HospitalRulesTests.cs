@@ -68,8 +68,8 @@ public class HospitalRulesTests : GameTest, IDisposable
         };
     }
 
-    // The three tool buttons, each measuring until its button turns off, then the OK button.
-    static uiSolutionLayerController Checkup()
+    // The three tool buttons, each measuring until its button turns off, then (confirm) the OK button.
+    static uiSolutionLayerController Checkup(bool confirm = true)
     {
         var cc = Find<checkupController>();
         foreach (var (spawn, button) in new (Action, GameObject)[] { (cc.SpawnThermometer, cc.thermometerButton), (cc.SpawnTonometer, cc.tonometerButton), (cc.SpawnStethoscope, cc.stethoscopeButton) })
@@ -78,6 +78,7 @@ public class HospitalRulesTests : GameTest, IDisposable
             for (int i = 0; i < 3000 && button.GetComponent<Button>().interactable; i++) Engine.Frame();
         }
         Engine.Frame();
+        if (!confirm) return null;
         cc.confirmClicked();
         Engine.Frame();
         return Find<uiSolutionLayerController>();
@@ -142,6 +143,21 @@ public class HospitalRulesTests : GameTest, IDisposable
         sl.ConfirmSolution();
         Assert.Equal(new string[0], Keys0());
         Assert.Equal(37, pony.Length);
+    }
+
+    // The checkup cancelled after measuring: nothing is saved, the patient stands at the checkup room's door unchecked.
+    [Fact]
+    public void CancelledCheckupSavesNoDiagnosis()
+    {
+        Load("Menu"); Play();
+        ToRoom(0);
+        Checkup(false);
+        Find<checkupController>().discardClicked();
+        Engine.Frame();
+        Fade();
+        var pc = UnityEngine.Object.FindObjectsOfType<ponyController>().First(p => p.currentPonyState.idValue == 0);
+        var door = GameObject.Find(HospitalScenes.Rooms[0] + " Spawn Point").transform.position;
+        Assert.Equal((door.x, door.y, false, false), (pc.transform.position.x, pc.transform.position.y, pc.healthStats.isChecked, PlayerPrefs.HasKey("ponyInjuresCount_0")));
     }
 
     // Saved keys of pony 0: ending in _0 or DSP0, or starting with pony_0_; not the world's item lists.
