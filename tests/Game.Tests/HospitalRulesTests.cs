@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Rules the hospital jobs rest on: the checkup diagnosis limits, a released patient's save, the cure shop's price limit.
+// Rules the hospital jobs rest on: diagnosis limits, doses per cure and the shop price, a sent-home save, a cancelled checkup.
 public class HospitalRulesTests : GameTest, IDisposable
 {
     public HospitalRulesTests() => HospitalScenes.Install();
