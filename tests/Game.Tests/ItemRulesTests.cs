@@ -12,21 +12,12 @@ public class ItemRulesTests : GameTest
     static gameController GC => Find<gameController>();
 
     // Menu (inventory prefabs as the inspector gives them, item 4 marked infinite), Play, the HUD's windows.
-    static uiController Hospital()
+    static uiController Hospital() => ShopTests.Hospital(inspector: inv =>
     {
-        UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
-        var inv = Find<Inventory>();
-        ShopScenes.Items(inv);
         var four = inv.inventoryContent[4];
         four.infinityAmount = true;
         inv.inventoryContent[4] = four;
-        Engine.Frames(10);
-        Play();
-        var ui = Find<uiController>();
-        ShopScenes.Windows(ui);
-        Engine.Frame();
-        return ui;
-    }
+    });
 
     static void Save(params (int id, int amount)[] slots)
     {

@@ -14,10 +14,11 @@ public class ShopTests : GameTest
     static int Active(Button[] b) => b.Count(x => x.gameObject.activeSelf);
 
     // Menu (with the inventory's spawn prefabs and the rate-us timer's delay), Play, and the HUD's windows in the hospital.
-    static uiController Hospital(int rateDelay = 300)
+    internal static uiController Hospital(int rateDelay = 300, System.Action<Inventory> inspector = null)
     {
         SceneManager.LoadScene("Menu");
         ShopScenes.Items(Find<Inventory>());
+        inspector?.Invoke(Find<Inventory>());
         Find<timerController>().events[0].delay = rateDelay;
         Engine.Frames(10);
         Play();
