@@ -7,16 +7,8 @@ using Xunit;
 using AI = ponyAI.AIStateList;
 
 // Rules the pony jobs rest on: warning icons, needs' bounds, seats, cloud, wardrobe, selector arrows.
-public class PonyRulesTests : GameTest, IDisposable
+public class PonyRulesTests : PonyTest
 {
-    readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>(Host.Scenes);
-    public PonyRulesTests() => PonyScenes.Install();
-    void IDisposable.Dispose() { Host.Scenes.Clear(); foreach (var s in scenes) Host.Scenes[s.Key] = s.Value; Dispose(); }
-
-    static gameController GC => Find<gameController>();
-    static ponyController Pony(int id) => UnityEngine.Object.FindObjectsOfType<ponyController>().First(p => p.currentPonyState.idValue == id);
-    static GameObject Body(ponyController p) => p.transform.GetChild(0).GetChild(0).gameObject;
-    static sitPointController Seat(string path) => GameObject.Find(path + "/Sit Point 1").GetComponent<sitPointController>();
 
     // Mouse down, off the floor, drag, the seat's trigger, mouse up (no frame after it).
     static void Drag(ponyController p, sitPointController to)

@@ -155,3 +155,16 @@ public static class PonyScenes
         mouth.AddComponent<BoxCollider2D>();
     }
 }
+
+// Pony tests run on PonyScenes; Host's own scene list is given back after each test.
+public abstract class PonyTest : GameTest, System.IDisposable
+{
+    readonly System.Collections.Generic.Dictionary<string, System.Action> scenes = new System.Collections.Generic.Dictionary<string, System.Action>(Host.Scenes);
+    protected PonyTest() => PonyScenes.Install();
+    void System.IDisposable.Dispose() { Host.Scenes.Clear(); foreach (var s in scenes) Host.Scenes[s.Key] = s.Value; Dispose(); }
+
+    protected static gameController GC => Find<gameController>();
+    protected static ponyController Pony(int id) => UnityEngine.Object.FindObjectsOfType<ponyController>().First(p => p.currentPonyState.idValue == id);
+    protected static GameObject Body(ponyController p) => p.transform.GetChild(0).GetChild(0).gameObject;
+    protected static sitPointController Seat(string path) => GameObject.Find(path + "/Sit Point 1").GetComponent<sitPointController>();
+}

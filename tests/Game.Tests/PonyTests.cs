@@ -7,16 +7,8 @@ using UnityEngine.UI;
 using Xunit;
 using AI = ponyAI.AIStateList;
 
-public class PonyTests : GameTest, IDisposable
+public class PonyTests : PonyTest
 {
-    readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>(Host.Scenes);
-    public PonyTests() => PonyScenes.Install();
-    void IDisposable.Dispose() { Host.Scenes.Clear(); foreach (var s in scenes) Host.Scenes[s.Key] = s.Value; Dispose(); }
-
-    static gameController GC => Find<gameController>();
-    static ponyController Pony(int id) => UnityEngine.Object.FindObjectsOfType<ponyController>().First(p => p.currentPonyState.idValue == id);
-    static GameObject Body(ponyController p) => p.transform.GetChild(0).GetChild(0).gameObject;
-    static sitPointController Seat(string path) => GameObject.Find(path + "/Sit Point 1").GetComponent<sitPointController>();
     static Image Icon(GameObject button) => button.transform.GetChild(1).GetComponent<Image>();
     static int Pref(string key) => PlayerPrefs.GetInt(key);
 
