@@ -342,6 +342,7 @@ public static class Host
         pc.glassesSprite = Sprite("Glasses", t, false).GetComponent<SpriteRenderer>();
         var mouth = Sprite("Mouth", t);
         Obj("Mouth Collider", Obj("Jaw", Obj("Face", t).transform).transform).tag = "Mouth";
+        Obj("mouth", t).AddComponent<BoxCollider2D>().isTrigger = true;
         var bar = Add<ponyBarController>(Obj("Pony Bar", Add<ponyBarRotator>(Obj("Bar Rotator", t)).transform));
         for (int i = 0; i < 5; i++) { bar.warningSlotInstances.Add(Sprite("Warning " + i, bar.transform, false)); bar.warningSlotSprites.Add(new Sprite()); }
         Obj("Sit Point Collider", body.transform).AddComponent<BoxCollider2D>();

@@ -230,7 +230,7 @@ public class HospitalTests : GameTest, IDisposable
         Engine.Frame();
         Assert.DoesNotContain(Find<ponyTransition>().healthStatsComponent.injureList, i => i.name == "Broken Leg");
 
-        // Kidney stones: the tutorial closed, each stone hit in the stripe; a missed stone goes away.
+        // Kidney stones: the tutorial closed, each stone hit in the stripe once in play; a missed stone goes away.
         orc.startPochkaOperation();
         Engine.Frame();
         var pmg = Find<pochkaMiniGame>();
@@ -244,11 +244,13 @@ public class HospitalTests : GameTest, IDisposable
         for (int n = pmg.stoneNum; n > 0; n--)
         {
             Until(() => spawn.childCount > 0);
+            Engine.Frame();
             spawn.GetChild(0).SendMessage("OnTriggerEnter2D", stripe);
             pmg.hitButtonClick();
             Engine.Frame();
         }
         Until(() => pmg.confirmButton.activeSelf);
+        Assert.True(pmg.confirmButton.activeSelf);
         pmg.confirmButtonClick();
         Engine.Frame();
         Assert.Equal(new[] { "Prostration", "Headache" }, Find<ponyTransition>().healthStatsComponent.injureList.Select(i => i.name));

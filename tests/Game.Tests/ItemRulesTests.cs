@@ -72,8 +72,6 @@ public class ItemRulesTests : GameTest
     [Fact]
     public void DailyReward_ClaimedOnAnotherDay_LoginDayCap()
     {
-        int h = DateTime.Now.Hour;
-        if (h == 0 || h == 23) return; // the default event hours (0, 23) are strict
         var now = DateTime.UtcNow;
         PlayerPrefs.SetString("lastTimeStamp_0", new DateTime(now.Year, now.Month, now.Day == 1 ? 2 : 1, 12, 0, 0).ToString("r"));
         PlayerPrefs.SetInt("isClosed_0", 1);

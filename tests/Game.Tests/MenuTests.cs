@@ -92,8 +92,7 @@ public class MenuTests : GameTest
         PlayerPrefs.Save();
         Load("Menu");
         Host.Add<timeController>(Host.Obj("Time Controller"));
-        bool eventHours = System.DateTime.Now.Hour is > 0 and < 23;
-        Assert.Equal(eventHours, TimeStamped());
+        Assert.True(TimeStamped());
         var gc = Find<gameController>();
         Assert.Equal(5000, gc.bitsAmount);
         Find<MenuController>().settingsTriggered();
@@ -114,7 +113,7 @@ public class MenuTests : GameTest
         Find<uiConfirmWindow>().Confirm();
         Assert.False(PlayerPrefs.HasKey("value0") || PlayerPrefs.HasKey("poniesNum") || PlayerPrefs.HasKey("lastTimeStamp_0"));
         Assert.Equal((1, 1, 2000, 20), (PlayerPrefs.GetInt("result_gdpr"), PlayerPrefs.GetInt("firstRun"), gc.bitsAmount, gc.rubiesAmount));
-        Assert.Equal(eventHours, TimeStamped());
+        Assert.True(TimeStamped());
         Assert.True(s.gameObject.activeSelf);
         Assert.Null(Find<uiConfirmWindow>());
     }

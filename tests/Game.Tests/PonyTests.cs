@@ -225,11 +225,19 @@ public class PonyTests : PonyTest
         Start(false);
         var pets = new[] { CreatePet(), CreatePet() };
         var sel = Find<uiSelectPonyModule>();
-        Drag(Pony(1), null, GameObject.Find("Hospital Bench 1/Sit Point 2").GetComponent<sitPointController>(), GameObject.Find("Door Left Room")); Engine.Frame();
+        var free = GameObject.Find("Hospital Bench 1/Sit Point 2").GetComponent<sitPointController>();
+        Drag(Pony(1), null, free, GameObject.Find("Door Left Room")); Engine.Frame();
         Color Head(int b) => sel.selectPonyButtons[b].transform.GetChild(2).GetComponent<Image>().color;
         Assert.Equal(new[] { Pony(0), Pony(2), pets[0] }.Select(p => (Color)p.currentPonyState.ponyBodyColor), new[] { Head(0), Head(1), Head(2) });
+        float Camera() => Find<cameraController>().transform.position.x;
+        // A tap keeps the camera on the pony's body: a pet dropped on the floor, then a patient after a pet sat down (the camera on its seat).
+        Drag(pets[0], null);
+        sel.onIconClick(2); Engine.Frame();
+        Assert.Equal(Body(pets[0]).transform.position.x, Camera());
+        Drag(pets[1], free);
+        Assert.True(pets[1].isSitDown);
         sel.onIconClick(1); Engine.Frame();
-        Assert.Equal(Pony(2).transform.position.x, Find<cameraController>().transform.position.x);
+        Assert.Equal(Body(Pony(2)).transform.position.x, Camera());
         sel.nextPage();
         Assert.Equal(new[] { true, false, false, true, false }, sel.selectPonyButtons.Concat(sel.arrowButtons).Select(b => b.activeSelf));
         Assert.Equal((Color)pets[1].currentPonyState.ponyBodyColor, Head(0));

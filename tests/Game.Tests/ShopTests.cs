@@ -50,22 +50,23 @@ public class ShopTests : GameTest
     public void J25_InventoryPagesCategoriesAndSpawn()
     {
         SaveInventory();
+        PlayerPrefs.SetInt("inv_slot_18", 3);
+        PlayerPrefs.SetInt("inv_slot_19", 6);
         var ui = Hospital();
         ui.InventoryPressed();
         var w = ui.inventoryLayer.GetComponent<uiInventoryController>();
         Assert.Equal(18, Active(w.buttons));
         Assert.Equal("3", w.buttons[0].transform.GetChild(0).GetComponent<Text>().text);
+        // Exactly one full page: no empty page after it.
         w.nextPage();
-        Assert.Equal(2, Active(w.buttons));
+        Assert.Equal(18, Active(w.buttons));
         w.setCategoryGroup(1);
-        Assert.Equal(1, Active(w.buttons));
-        w.setCategoryGroup(0);
-        w.nextPage();
+        Assert.Equal(3, Active(w.buttons));
         w.itemButtonClick(1);
         Engine.Frame();
         Assert.False(ui.inventoryLayer.activeSelf);
         Assert.Single(UnityEngine.Object.FindObjectsOfType<GenericItem>());
-        Assert.Equal((37, 2), (PlayerPrefs.GetInt("inv_slot_19"), PlayerPrefs.GetInt("inv_slot_amount_19")));
+        Assert.Equal((6, 2), (PlayerPrefs.GetInt("inv_slot_19"), PlayerPrefs.GetInt("inv_slot_amount_19")));
     }
 
     [Fact]
@@ -233,7 +234,7 @@ public class ShopTests : GameTest
         Engine.Frame();
     }
 
-    // timeController compares the server's hour (read back as local time) with each event's strict (minTime, maxTime) hours.
+    // timeController compares the server's hour (read back as local time) with each event's [minTime, maxTime] hours, both ends included.
     static timeController.timeEvents Window(int from, int to) => new timeController.timeEvents(new DateTime(1980, 1, 1, from, 0, 0), new DateTime(1980, 1, 1, to, 0, 0), true, false);
 
     // Menu, Play, and the hospital's time controller set to the given event hours before it starts.
@@ -253,14 +254,7 @@ public class ShopTests : GameTest
     {
         Load("Menu");
         int h = DateTime.Now.Hour;
-        if (h == 0 || h == 23)
-        {
-            var late = HospitalAt(Window(0, 23), Window(0, 23), Window(0, 23));
-            WaitFor(() => false);
-            Assert.False(late.dailyRewardLayer.activeSelf || late.cureEventLayer.activeSelf || GC.isDailyPonyEventCompleted);
-            return;
-        }
-        var ui = HospitalAt(Window(h - 1, Math.Min(h + 2, 23)), Window(h - 1, Math.Min(h + 2, 23)), Window(h, h + 1));
+        var ui = HospitalAt(Window(h, h), Window(h, h), Window((h + 1) % 24, (h + 1) % 24));
         WaitFor(() => GC.isDailyRewardShowed && GC.isDailyCureEventCompleted);
         Assert.True(ui.dailyRewardLayer.activeSelf);
         Assert.True(ui.cureEventLayer.activeSelf);
@@ -278,7 +272,7 @@ public class ShopTests : GameTest
 
         // Already claimed today: only the pony event, now in its hours, fires.
         Load("Menu", 2);
-        var again = HospitalAt(Window(h - 1, Math.Min(h + 2, 23)), Window(h - 1, Math.Min(h + 2, 23)), Window(h - 1, Math.Min(h + 2, 23)));
+        var again = HospitalAt(Window(h, h), Window(h, h), Window(h, h));
         WaitFor(() => GC.isDailyPonyEventCompleted);
         Assert.True(GC.isDailyPonyEventCompleted);
         Assert.False(again.dailyRewardLayer.activeSelf || again.cureEventLayer.activeSelf);

@@ -49,13 +49,15 @@ public class WorldTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("ponyLayer_1"));
 
         DropOnDoor(Pony(0), "Living Room Door");
+        DropOnDoor(Pony(2), "Living Room Door");
         Assert.Null(Pony(0));
         Assert.Equal((3, "TestMapHospital"), (PlayerPrefs.GetInt("ponyLayer_0"), PlayerPrefs.GetString("ponyDestinationDSP0")));
 
+        // Both ponies sent through the door, not only the last one, stand at its spawn point.
         GameObject.Find("Living Room Door").GetComponent<mapButtonVolume>().simpleSceneTransition("LeftLivingRoom");
         Fade();
         Assert.Equal("LeftLivingRoom", SceneManager.GetActiveScene().name);
-        Assert.Equal(-4f, Pony(0).transform.position.x);
+        Assert.Equal((-4f, -4f), (Pony(0).transform.position.x, Pony(2).transform.position.x));
         Assert.Equal(-4f, Camera.main.transform.position.x);
 
         GameObject.Find("Hospital Door").GetComponent<mapButtonVolume>().cameraTransition();
@@ -109,9 +111,10 @@ public class WorldTests : GameTest
         var shop = Find<uiFurshopController>();
         shop.setCategory(1);
         shop.nextItem();
+        shop.nextItem();
         shop.buyFurniture();
         shop.buyFurniture();
-        Assert.Equal(1900, GC.bitsAmount);
+        Assert.Equal(1800, GC.bitsAmount);
         Assert.False(shop.buyButton.gameObject.activeSelf);
         shop.closePressed();
 
@@ -124,14 +127,24 @@ public class WorldTests : GameTest
         fc.nextItem();
         fc.nextItem();
         Engine.Frame();
-        Assert.Same(GC.furnitureList[1].items[1].highlightedIcon, sofa.GetComponent<SpriteRenderer>().sprite);
+        Assert.Same(GC.furnitureList[1].items[2].highlightedIcon, sofa.GetComponent<SpriteRenderer>().sprite);
         for (int i = 0; i < 20; i++) fc.moveLeft();
         fc.saveState();
 
         Load("LeftLivingRoom");
         sofa = Find<genericFurnitureController>();
-        Assert.Equal((1, -9f), (sofa.selectedSprite, sofa.transform.position.x));
-        Assert.Same(GC.furnitureList[1].items[1].icon, sofa.GetComponent<SpriteRenderer>().sprite);
+        Assert.Equal((2, -9f), (sofa.selectedSprite, sofa.transform.position.x));
+        Assert.Same(GC.furnitureList[1].items[2].icon, sofa.GetComponent<SpriteRenderer>().sprite);
+
+        // Reopened on the saved variant (the second owned one): its icon, and the previous owned one before it.
+        ui = Find<uiController>();
+        ui.customPressed();
+        ui.customItemsPressed();
+        Tap(sofa.transform.position);
+        fc = Find<uiFurnitureCustom>();
+        Assert.Same(GC.furnitureList[1].items[2].GUIIcon, fc.GUIIcon.sprite);
+        fc.prevItem();
+        Assert.Equal(0, sofa.selectedSprite);
     }
 
     [Fact]
@@ -174,10 +187,13 @@ public class WorldTests : GameTest
     {
         Room();
         var ui = Find<uiController>();
-        ui.createPonyPressed();
-        Engine.Frame();
-        ui.createPonyLayer.GetComponent<uiCreatePonyWindow>().confirmPressed();
-        Engine.Frame();
+        for (int i = 0; i < 2; i++)
+        {
+            ui.createPonyPressed();
+            Engine.Frame();
+            ui.createPonyLayer.GetComponent<uiCreatePonyWindow>().confirmPressed();
+            Engine.Frame();
+        }
         var pet = Pony(0);
         var body = pet.armature.body.GetComponent<Collider2D>();
         Find<trampolineController>().SendMessage("OnTriggerEnter2D", body);
@@ -192,12 +208,17 @@ public class WorldTests : GameTest
         Engine.Frame();
         Assert.Equal(ponyAI.AIStateList.Falling, ai.currentAIState);
 
+        // Two pets walk into the lift (body and mouth colliders); the doors stay open until the last one has left.
         var lift = Find<liftController>();
-        lift.SendMessage("OnTriggerEnter2D", body);
+        Collider2D[] Colliders(ponyController p) => new[] { p.armature.body.GetComponent<Collider2D>(), p.transform.Find("Armature/Body Layer/Head/mouth").GetComponent<Collider2D>() };
+        foreach (var c in Colliders(pet).Concat(Colliders(Pony(1)))) lift.SendMessage("OnTriggerEnter2D", c);
         Engine.Frames(15);
         Assert.InRange(lift.leftDoor[0].transform.localPosition.x, -1.35f, -1.2f);
         Assert.InRange(lift.rightDoor[0].transform.localPosition.x, 1.2f, 1.35f);
-        lift.SendMessage("OnTriggerExit2D", body);
+        foreach (var c in Colliders(pet).Reverse()) lift.SendMessage("OnTriggerExit2D", c);
+        Engine.Frames(15);
+        Assert.InRange(lift.leftDoor[0].transform.localPosition.x, -1.35f, -1.2f);
+        foreach (var c in Colliders(Pony(1)).Reverse()) lift.SendMessage("OnTriggerExit2D", c);
         Engine.Frames(15);
         Assert.InRange(lift.leftDoor[0].transform.localPosition.x, -0.01f, 0.1f);
 

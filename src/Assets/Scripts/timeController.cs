@@ -41,7 +41,7 @@ public class timeController : MonoBehaviour
                 return false;
             }
         }
-        if (currentTime.Hour > ev_.minTime.Hour && currentTime.Hour < ev_.maxTime.Hour) {
+        if (currentTime.Hour >= ev_.minTime.Hour && currentTime.Hour <= ev_.maxTime.Hour) {
             return true;
         }
         return false;

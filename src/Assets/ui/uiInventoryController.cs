@@ -95,7 +95,7 @@ public class uiInventoryController : MonoBehaviour
             }
         }
         //Calculate amount Of pages
-        maxPages = Mathf.RoundToInt(itemsByCategory.Count / ITEMS_ON_PAGE);
+        maxPages = Mathf.RoundToInt((itemsByCategory.Count - 1) / ITEMS_ON_PAGE);
         fillRows();
     }
 

@@ -25,7 +25,9 @@ public class cameraController : MonoBehaviour {
     }
 
     public void focusPony(GameObject pony) {
-        if (pony != null) moveTo(pony.transform.position);
+        if (pony == null) return;
+        customTarget = pony.transform.GetChild(0).GetChild(0).gameObject;
+        moveTo(customTarget.transform.position);
     }
 
     void moveTo(Vector3 target) {

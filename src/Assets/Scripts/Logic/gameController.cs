@@ -705,7 +705,7 @@ public class gameController : MonoBehaviour {
 
 			if (PlayerPrefs.HasKey(string.Format("ponyLayer_{0}", i))) {
 				int ponyLayer = PlayerPrefs.GetInt(string.Format("ponyLayer_{0}", i), 0);
-				int ponyTransitionState = PlayerPrefs.GetInt(string.Format("transitionState_{0}", i), 0);
+				int ponyTransitionState = PlayerPrefs.GetInt(string.Format("ponyDSPEnabled{0}", i), 0);
 				if ((ponyLayer == 0) && (SceneManager.GetActiveScene().name != "TestMapHospital")) continue;
 				if ((ponyLayer == 1) && (SceneManager.GetActiveScene().name != "TestMapCheckUpRoom")) continue;
 				if ((ponyLayer == 2) && (SceneManager.GetActiveScene().name != "TestMapProcedure")) continue;

@@ -60,7 +60,7 @@ public class uiFurnitureCustom : MonoBehaviour
                     }
                 }
                 startItem = currentSprite;
-                selectedItem = currentSprite;
+                selectedItem = System.Array.FindIndex(selectedCategory.items, item => item.ID == currentSprite);
             }
             if(GFC.isMovable)
             {
