@@ -20,7 +20,7 @@ public static class Host
     }
 
     // The internet time server stand-in that timeController's web request reaches (as its proxy).
-    static internetTimeServer timeServer;
+    public static internetTimeServer timeServer;
 
     public static AudioClip Clip(string name, float length = 120f) => new AudioClip(name, length);
 

@@ -34,6 +34,7 @@ public class doorTransitionController : MonoBehaviour
 
     private void OnTriggerExit2D(Collider2D collision)
     {
+        if (collision.gameObject.tag != "Player" || collision.gameObject.name != "Door Collider") return;
         if (GC != null)
         {
             GC.transitionReady = false;

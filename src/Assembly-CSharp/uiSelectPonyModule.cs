@@ -63,7 +63,7 @@ public class uiSelectPonyModule : MonoBehaviour
 
         for (int i = 0; i < 3; i++)//рисуем иконки для 3 первых пони с сохранением странички
         {
-            if (poniesList.Count > currentPage * 3 + i && poniesList[i] != null)
+            if (poniesList.Count > currentPage * 3 + i && poniesList[currentPage * 3 + i] != null)
             {
                 Image icon_head = selectPonyButtons[i].transform.GetChild(2).GetComponent<Image>();
                 Image icon_eye_l = selectPonyButtons[i].transform.GetChild(3).GetComponent<Image>();
@@ -158,6 +158,8 @@ public class uiSelectPonyModule : MonoBehaviour
                     selectPonyButtons[i].transform.GetChild(7).GetComponent<Image>().sprite = poniesList[currentPage * 3 + i].GetComponent<ponyController>().currentPonyState.isPatient ? this.patientSprite : this.petSprite;//устанавливаем текущую картинку кнопки
                     selectPonyButtons[i].transform.GetChild(7).gameObject.SetActive(true);
                 }
+                else
+                    selectPonyButtons[i].transform.GetChild(7).gameObject.SetActive(false);
 
                 selectPonyButtons[i].SetActive(true);
             }
@@ -224,7 +226,7 @@ public class uiSelectPonyModule : MonoBehaviour
 
         int maxPonyPages = Mathf.CeilToInt((float)(getPoniesOnMap() / 3f));//вычислить количество страниц для возможных иконок пони
 
-        currentPage = Mathf.Clamp(currentPage + 1, 0, maxPonyPages); //сместить номер страницы в меню иконок пони
+        currentPage = Mathf.Clamp(currentPage + 1, 0, Mathf.Max(0, maxPonyPages - 1)); //сместить номер страницы в меню иконок пони
 
         drawPonyIcons();//перерисовать кнопки интерфейса выбора пони
 
@@ -313,7 +315,7 @@ public class uiSelectPonyModule : MonoBehaviour
 
         for (int i = 0; i < 3; i++)//рисуем иконки для 3 первых пони с сохранением странички
         {
-            if (poniesList.Count > currentPage * 3 + i && poniesList[i] != null)
+            if (poniesList.Count > currentPage * 3 + i && poniesList[currentPage * 3 + i] != null)
             {
                 setPointer(i, poniesList[currentPage * 3 + i].GetComponent<ponyController>().armature.body);//разместить указатель расстояния до пони относительно её положения в кнопок иконок пони
             }

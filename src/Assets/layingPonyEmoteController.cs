@@ -76,11 +76,12 @@ public class layingPonyEmoteController : MonoBehaviour
             mouthAnimator.transform.GetComponent<SpriteRenderer>().color = new Color32(255, 255, 255, 255);
         }
         mouthAnimator.runtimeAnimatorController = currentEmote.animation;
+        mouthAnimator.speed = 1f;
         bodyAnimator.runtimeAnimatorController = currentEmote.hasBodyAnimation ? currentEmote.bodyAnimation : defaultBodyAnimation;
     }
     public void freezeEmote()
     {
-        mouthAnimator.GetComponent<Animator>().StopPlayback();
+        mouthAnimator.GetComponent<Animator>().speed = 0f;
     }
     //Eye Blink controller
     public void eyeBlink()

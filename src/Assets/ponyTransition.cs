@@ -43,7 +43,7 @@ public class ponyTransition : MonoBehaviour
         currentPonyState.lastSelectedCloth= PlayerPrefs.GetInt($"lastSelectedCloth_{ponyID}", -1);
         currentPonyState.lastSelectedGlasses = PlayerPrefs.GetInt($"lastSelectedGlasses_{ponyID}", -1);
         currentPonyState.ponyHairColor = new Color32((byte)PlayerPrefs.GetInt($"ponyHairColor_r_{ponyID}", 124), (byte)PlayerPrefs.GetInt($"ponyHairColor_g_{ponyID}", 114), (byte)PlayerPrefs.GetInt($"ponyHairColor_b_{ponyID}", 252), 255);
-        currentPonyState.ponyEyesColor = new Color32((byte)PlayerPrefs.GetInt($"ponyEyesColor_r_{ponyID}", 153), (byte)PlayerPrefs.GetInt($"ponyEyesColor_g_{ponyID}", 255), (byte)PlayerPrefs.GetInt($"ponyEyesColor_b_{ponyID}", 255), 255);
+        currentPonyState.ponyEyesColor = new Color32((byte)PlayerPrefs.GetInt($"ponyEyesColor_r_{ponyID}", 0), (byte)PlayerPrefs.GetInt($"ponyEyesColor_g_{ponyID}", 153), (byte)PlayerPrefs.GetInt($"ponyEyesColor_b_{ponyID}", 255), 255);
         currentPonyState.ponyBodyColor = new Color32((byte)PlayerPrefs.GetInt($"ponyBodyColor_r_{ponyID}", 252), (byte)PlayerPrefs.GetInt($"ponyBodyColor_g_{ponyID}", 175), (byte)PlayerPrefs.GetInt($"ponyBodyColor_b_{ponyID}", 237), 255);
         currentPonyState.layer = PlayerPrefs.GetInt($"ponyLayer_{ponyID}", 0);
         currentPonyState.transitionState = PlayerPrefs.GetInt($"transitionState_{ponyID}", 0);

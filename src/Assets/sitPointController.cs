@@ -75,13 +75,13 @@ public class sitPointController : MonoBehaviour
 
         if (isToilet && usedBy.transform.parent.parent.GetComponent<ponyController>() != null)
         {
-            usedBy.transform.parent.parent.GetComponent<ponyController>().currentPonyState.toiletValue = Mathf.Min(100f, usedBy.transform.parent.parent.GetComponent<ponyController>().currentPonyState.toiletValue + 2.5f);
+            usedBy.transform.parent.parent.GetComponent<ponyController>().currentPonyState.toiletValue = Mathf.Min(100f, usedBy.transform.parent.parent.GetComponent<ponyController>().currentPonyState.toiletValue + 150f * Time.deltaTime);
             usedBy.transform.parent.parent.GetComponent<ponyController>().isOnToilet = true;
         }
 
         if (isBed && usedBy.transform.parent.parent.GetComponent<ponyController>() != null)
         {
-            usedBy.transform.parent.parent.GetComponent<ponyController>().currentPonyState.sleepValue = Mathf.Min(100f, usedBy.transform.parent.parent.GetComponent<ponyController>().currentPonyState.sleepValue + 0.25f);
+            usedBy.transform.parent.parent.GetComponent<ponyController>().currentPonyState.sleepValue = Mathf.Min(100f, usedBy.transform.parent.parent.GetComponent<ponyController>().currentPonyState.sleepValue + 15f * Time.deltaTime);
         }
 
         if (isBarbershop)

@@ -95,12 +95,18 @@ public class uiHintController : MonoBehaviour
 		}
 		if ( currentSlide < hintSlides.Length - 1)
 		{
+			//Return hidden objects view on player before leaving the slide
+			for (int i = 0; i < hintSlides[currentSlide].objectsToHide.Length; i++)
+				hintSlides[currentSlide].objectsToHide[i].SetActive(true);
+			for (int i = 0; i < hintSlides[currentSlide].objectsToShow.Length; i++)
+				hintSlides[currentSlide].objectsToShow[i].SetActive(false);
 			currentSlide++;
             if(hintSlides[currentSlide].isDisabled)
             {
 				nextSlide();
             }
-			renderSlide();
+			else
+				renderSlide();
 		}
 		else
 			this.gameObject.SetActive(false);

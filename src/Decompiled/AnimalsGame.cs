@@ -82,6 +82,7 @@ public class uiController : MonoBehaviour
 		}
 		bool flag = SceneManager.GetActiveScene().name == "TestMapBarbershop" || SceneManager.GetActiveScene().name == "TestMapStreet" || SceneManager.GetActiveScene().name == "TestMapBeach";
 		mainCustomButton.gameObject.SetActive(!flag);
+		OnLevelWasLoaded(0);
 	}
 
 	private void OnLevelWasLoaded(int level)

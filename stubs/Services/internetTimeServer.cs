@@ -1,5 +1,6 @@
 // Stand-in for the internet time server (timeController asks a web site only for its Date header): a loopback HTTP
-// server that answers every request, sent to it as a proxy, with the current date in its Date header.
+// server that answers every request, sent to it as a proxy, with the current date in its Date header; while
+// `offline`, it closes each connection unanswered, as for a device without internet.
 using System;
 using System.Net;
 using System.Net.Sockets;
@@ -9,6 +10,7 @@ using System.Threading.Tasks;
 public class internetTimeServer : IDisposable {
     private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
     public Uri address { get; }
+    public bool offline;
 
     public internetTimeServer() {
         listener.Start();
@@ -29,6 +31,7 @@ public class internetTimeServer : IDisposable {
                     if (read == 0) break;
                     request += Encoding.ASCII.GetString(buffer, 0, read);
                 }
+                if (offline) continue;
                 string reply = "HTTP/1.1 200 OK\r\nDate: " + DateTime.UtcNow.ToString("r") + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n";
                 byte[] bytes = Encoding.ASCII.GetBytes(reply);
                 await stream.WriteAsync(bytes, 0, bytes.Length);

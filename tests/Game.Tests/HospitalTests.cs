@@ -91,6 +91,16 @@ public class HospitalTests : GameTest, IDisposable
         Assert.Empty(States());
         Load("TestMapHospital");
         Assert.Equal(before, States());
+
+        // Patients saved in slots 0, 1 and 3 (slot 2 freed earlier): still three, no new one.
+        Application.Quit();
+        PlayerPrefs.DeleteKey("ponyLayer_2");
+        PlayerPrefs.DeleteKey("isPatient_2");
+        foreach (var (k, v) in new[] { ("idValue_3", 3), ("ponyLayer_3", 0), ("isPatient_3", 1) }) PlayerPrefs.SetInt(k, v);
+        PlayerPrefs.Save();
+        Restart();
+        NewGame();
+        Assert.Equal(new[] { 0, 1, 3 }, States().Select(s => s.idValue));
     }
 
     [Fact]
@@ -152,6 +162,13 @@ public class HospitalTests : GameTest, IDisposable
         Assert.Equal((500, 1), (gc.bitsAmount, inv.FindItem("Antibiotic").amount));
         for (int i = 0; i < 51; i++) shop.buttonPress(1);
         Assert.Equal((250, 50, "50"), (gc.bitsAmount, inv.FindItem("Aspirin").amount, shop.uiItemList[1].transform.GetChild(3).GetComponent<Text>().text));
+
+        // The hospital started on its own (no game controller, no inventory) with the shop open: the pills are listed.
+        Engine.Reset();
+        var log = Errors(() => { Load("TestMapHospital"); Find<uiController>().cureShopLayer.SetActive(true); Engine.Frames(2); });
+        shop = Find<cureShopController>();
+        Assert.Equal(shop.itemList.Select(i => (i.name, true)), shop.uiItemList.Select(u => (u.transform.GetChild(1).GetComponent<Text>().text, u.activeSelf)));
+        Assert.DoesNotContain("cureShopController", log);
     }
 
     [Fact]
@@ -198,6 +215,12 @@ public class HospitalTests : GameTest, IDisposable
         Fade();
         Assert.Equal(3, States().Length);
         Assert.False(Pony(0).healthStats.isChecked);
+
+        // The procedure room opened with no patient brought in: Back still leads to the hospital.
+        Load("Construction_ProcedureRoom");
+        Find<procedureRoomController>().goBack();
+        Fade();
+        Assert.Equal("TestMapHospital", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
@@ -241,14 +264,17 @@ public class HospitalTests : GameTest, IDisposable
         Engine.Frames(61);
         Assert.True(missed == null);
         var stripe = pmg.transform.Find("Stone Collision").GetComponent<Collider2D>();
-        for (int n = pmg.stoneNum; n > 0; n--)
+        int hits = pmg.stoneNum;
+        for (int n = hits; n > 0; n--)
         {
-            Until(() => spawn.childCount > 0);
+            Until(() => spawn.GetComponentInChildren<pochkaStoneController>() != null);
             Engine.Frame();
-            spawn.GetChild(0).SendMessage("OnTriggerEnter2D", stripe);
+            spawn.GetComponentInChildren<pochkaStoneController>().SendMessage("OnTriggerEnter2D", stripe);
             pmg.hitButtonClick();
             Engine.Frame();
         }
+        // Each hit stone leaves its particle behind in the spawn point.
+        Assert.Equal(hits, spawn.GetComponentsInChildren<Transform>().Count(t => t.name.StartsWith("Stone Particle")));
         Until(() => pmg.confirmButton.activeSelf);
         Assert.True(pmg.confirmButton.activeSelf);
         pmg.confirmButtonClick();

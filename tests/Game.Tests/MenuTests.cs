@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -197,6 +198,12 @@ public class MenuTests : GameTest
         Assert.Equal(60f, Camera.main.fieldOfView);
         ui.zoomMenuPressed();
         Assert.False(zoomIn.gameObject.activeSelf || zoomOut.gameObject.activeSelf);
+
+        // The game started straight in the hospital, with no level load: the view keeps its widest field.
+        Engine.Reset();
+        Engine.SceneBuilder("TestMapHospital");
+        Engine.Frames(2);
+        Assert.Equal(60f, Camera.main.fieldOfView);
     }
 
     [Fact]
@@ -214,5 +221,24 @@ public class MenuTests : GameTest
         try { Load("TestMapHospital"); }
         finally { Debug.isDebugBuild = true; }
         Assert.Null(Find<debugLayer>());
+    }
+
+    // HUD icons: a rotating icon swings between its limits (an inverted one mirrored below zero); an image's pivot is its sprite's.
+    [Fact]
+    public void IconSwingsBetweenItsLimits_ImagePivotFollowsItsSprite()
+    {
+        foreach (var invert in new[] { false, true })
+        {
+            var r = Host.Add<iconRotator>(Host.Obj("Icon"));
+            r.invertRotation = invert;
+            var angles = Enumerable.Range(0, 100).Select(i => { Engine.Frame(); float z = r.transform.eulerAngles.z; return invert ? 360f - z : z; }).ToArray();
+            Assert.True(angles.Min() <= 5f && angles.Min() >= 2.4f && angles.Max() >= 90f && angles.Max() <= 92.6f);
+        }
+
+        var g = Host.Obj("Picture");
+        g.AddComponent<RectTransform>().sizeDelta = new Vector2(200, 400);
+        g.AddComponent<Image>().sprite = new Sprite { rect = new Rect(0, 0, 100, 100), pivot = new Vector2(25, 50) };
+        g.AddComponent<setImagePivot>();
+        Assert.Equal(new Vector2(0.25f, 0.5f), g.GetComponent<RectTransform>().pivot);
     }
 }

@@ -50,7 +50,7 @@ public class PonyRulesTests : PonyTest
         Start();
         CreatePet();
         Application.Quit();
-        Start(("foodValue_3", 24.9f), ("waterValue_3", 25.1f), ("sleepValue_3", 10f), ("toiletValue_3", 50f), ("moodValue_3", 0f), ("foodValue_0", 10f));
+        Start(("foodValue_3", 24.9f), ("waterValue_3", 25.3f), ("sleepValue_3", 10f), ("toiletValue_3", 50f), ("moodValue_3", 0f), ("foodValue_0", 10f));
         Engine.Frames(3);
         var pet = Pony(3);
         var s = pet.GetComponentInChildren<ponyBarController>().warningSlotSprites;

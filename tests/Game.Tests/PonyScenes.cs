@@ -150,6 +150,13 @@ public static class PonyScenes
         foreach (var f in typeof(layingPonyController).GetFields().Where(x => x.FieldType == typeof(SpriteRenderer))) f.SetValue(lp, SR(f.Name, head));
         lp.operationRoomAccessoriesRoot = Obj("Operation Accessories", pony.transform);
         lp.soundEmitter = Audio("Sound Emitter", pony.transform);
+        var eyes = Add<ponyEyesController>(pony);
+        eyes.layingPony = true;
+        eyes.leftEyeBack = SR("Eye L", head); eyes.rightEyeBack = SR("Eye R", head);
+        eyes.leftEyeBack.gameObject.AddComponent<UnityEngine.Animations.PositionConstraint>();
+        eyes.rightEyeBack.gameObject.AddComponent<UnityEngine.Animations.PositionConstraint>();
+        eyes.referenceCenterL = Obj("Eye Center L", head).transform; eyes.referencePointL = Obj("Eye Point L", eyes.referenceCenterL).transform;
+        eyes.referenceCenterR = Obj("Eye Center R", head).transform; eyes.referencePointR = Obj("Eye Point R", eyes.referenceCenterR).transform;
         var mouth = Obj("Mouth Collider", Obj("Jaw", head).transform);
         mouth.tag = "Mouth";
         mouth.AddComponent<BoxCollider2D>();

@@ -72,13 +72,18 @@ public class PonyTests : PonyTest
         Assert.Equal(AI.Falling, p.AIController.currentAIState);
         p.SendMessage("OnCollisionEnter2D", new Collision2D(Find<mapInfo>().FloorCollision)); Engine.Frames(2);
         Assert.Equal(AI.Standing, p.AIController.currentAIState);
+        // Lifted without leaving the floor, then let go by a tap on the pony bar: standing again.
+        Body(p).SendMessage("OnMouseDown"); Engine.Frame();
+        Assert.Equal(AI.Picking, p.AIController.currentAIState);
+        Find<uiSelectPonyModule>().onIconClick(0); Engine.Frames(2);
+        Assert.Equal(AI.Standing, p.AIController.currentAIState);
 
         SceneManager.LoadScene("LeftLivingRoom"); Engine.Frames(5);
         var pet = CreatePet(); Engine.Frames(20);
         Drag(pet, Seat("Toilet"));
         Assert.True(pet.isSitDown && pet.isOnToilet);
         float toilet = pet.currentPonyState.toiletValue, sleep = pet.currentPonyState.sleepValue; Engine.Frames(4);
-        Assert.Equal(toilet + 4 * (2.5f - 0.0025f), pet.currentPonyState.toiletValue, 0.001);
+        Assert.Equal(toilet + 4 * (150f - 0.15f) * Time.deltaTime, pet.currentPonyState.toiletValue, 0.001);
         Drag(pet, Seat("Bed"), Seat("Toilet"));
         Assert.True(!pet.isOnToilet && Seat("Bed").usedBy == Body(pet) && pet.currentPonyState.sleepValue > sleep);
     }
@@ -89,7 +94,7 @@ public class PonyTests : PonyTest
         Start(true, Checked(0, 5).Concat(Checked(1, 0)).ToArray());
         var pet = CreatePet();
         var food = pet.currentPonyState.foodValue; Engine.Frames(10);
-        Assert.Equal(food - 10 * 0.0025f, pet.currentPonyState.foodValue, 0.001);
+        Assert.Equal(food - 10 * 0.15f * Time.deltaTime, pet.currentPonyState.foodValue, 0.001);
         var bar = pet.GetComponentInChildren<ponyBarController>();
         Assert.Equal(new[] { true, false, false, false, false }, bar.warningSlotInstances.Select(w => w.activeSelf));
         Assert.Same(bar.warningSlotSprites[3], bar.warningSlotInstances[0].GetComponent<SpriteRenderer>().sprite); // toilet (0 on a new pony)
@@ -103,6 +108,13 @@ public class PonyTests : PonyTest
         Assert.Equal(Enumerable.Range(11, 6).Select(i => GC.locales.locale[i]).OrderBy(q => q), said.OrderBy(q => q));
         Assert.True(dialer.quoteCloud.activeSelf); Engine.Frames(130);
         Assert.False(dialer.quoteCloud.activeSelf);
+        // Quotes whose length ends just at a line break are shown whole.
+        foreach (var n in new[] { 35, 46, 47 })
+        {
+            Array.Fill(GC.locales.locale, new string('a', n), 11, 6);
+            dialer.showQuote();
+            Assert.Equal(new string('a', n), dialer.quoteCloud.GetComponentInChildren<TextMesh>().text.Replace("\n", ""));
+        }
     }
 
     [Fact]
@@ -165,6 +177,11 @@ public class PonyTests : PonyTest
 
         l.spawnObject(l.contentButtons[0].GetComponent<livingRoomButton>());
         Assert.Equal(1, Find<Inventory>().inventoryList.Single().amount); Engine.Frame();
+        // The held item right below the left eye: that eye looks straight down.
+        var eyes = Find<ponyEyesController>();
+        eyes.leftEyeBack.transform.position = GC.uiObjectInstance.transform.position + new Vector3(0, 3, 0);
+        eyes.rightEyeBack.transform.position = GC.uiObjectInstance.transform.position + new Vector3(2, 3, 0); Engine.Frame();
+        Assert.Equal(180f, eyes.referenceCenterL.eulerAngles.z, 0.01);
         GC.uiObjectInstance.SendMessage("OnTriggerStay2D", GameObject.Find("Mouth Collider").GetComponent<Collider2D>()); Engine.Frame();
         Assert.Equal(50f, lp.PT.currentPonyState.foodValue);
         Assert.True(lp.isEating && !GC.uiObjectHandler && GC.uiObjectInstance == null);
@@ -273,6 +290,10 @@ public class PonyTests : PonyTest
         Assert.Same(GC.clothList[2].shirtBodySprite, cloth.shirtBaseLayer.GetComponent<SpriteRenderer>().sprite);
         Assert.Equal(7, ((Color32)pet.armature.body.GetComponent<SpriteRenderer>().color).g);
         Assert.Equal("MOUTH_IDLE_SAD", Mouth());
+        // The mouth animation's freeze event holds it until the next emote.
+        var anim = pet.GetComponent<ponyEmoteController>().mouthAnimator;
+        pet.GetComponent<ponyEmoteController>().freezeEmote();
+        Assert.Equal(0f, anim.speed);
 
         var food = PonyScenes.Food();
         var mouth = Body(pet).GetComponentsInChildren<Collider2D>().First(c => c.CompareTag("Mouth"));
@@ -281,5 +302,6 @@ public class PonyTests : PonyTest
         var seen = new List<string>();
         for (int i = 0; i < 70; i++) { Engine.Frame(); if (seen.LastOrDefault() != Mouth()) seen.Add(Mouth()); }
         Assert.Equal(new[] { "MOUTH_IDLE_EATFOOD", "MOUTH_IDLE_EATFOODEND", "MOUTH_IDLE_HAPPY" }, seen);
+        Assert.Equal(1f, anim.speed);
     }
 }

@@ -277,6 +277,19 @@ public class ShopTests : GameTest
         Assert.True(GC.isDailyPonyEventCompleted);
         Assert.False(again.dailyRewardLayer.activeSelf || again.cureEventLayer.activeSelf);
         Assert.Equal(2100, GC.bitsAmount);
+
+        // Offline (no Date header comes back): the check ends quietly.
+        Host.timeServer.offline = true;
+        try
+        {
+            Assert.DoesNotContain("timeController", Errors(() =>
+            {
+                Load("Menu", 2);
+                HospitalAt(Window(0, 23), Window(0, 23), Window(0, 23));
+                for (int i = 0; i < 25; i++) { Thread.Sleep(20); Engine.Frame(); }
+            }));
+        }
+        finally { Host.timeServer.offline = false; }
     }
 
     [Fact]

@@ -29,6 +29,16 @@ public abstract class GameTest : IDisposable
         Engine.Frames(frames);
     }
 
+    // What the engine reported of the exceptions thrown while `run` ran.
+    protected static string Errors(Action run)
+    {
+        var was = Console.Error;
+        var log = new StringWriter();
+        Console.SetError(log);
+        try { run(); } finally { Console.SetError(was); }
+        return log.ToString();
+    }
+
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 
     // Menu's Play button, then the fade's animation event.

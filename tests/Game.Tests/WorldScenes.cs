@@ -94,8 +94,8 @@ public static class WorldScenes
         hint.AddComponent<RectTransform>();
         var hc = Add<uiHintController>(hint);
         Widgets(hc, hint.transform, "textRenderer");
-        hc.hintSlides = new uiHintController.hintSlide[3];
-        for (int i = 0; i < 3; i++) hc.hintSlides[i] = new uiHintController.hintSlide { ID = i, textID = 10 + i, isDisabled = i == 1, objectsToHide = new[] { ui.buttons }, objectsToShow = new GameObject[0] };
+        hc.hintSlides = new uiHintController.hintSlide[4];
+        for (int i = 0; i < 4; i++) hc.hintSlides[i] = new uiHintController.hintSlide { ID = i, textID = 10 + i, isDisabled = i % 2 == 1, objectsToHide = new[] { i == 2 ? ui.zoomInButton : ui.buttons }, objectsToShow = new GameObject[0] };
         var sel = Add<uiTutorialSelector>(Obj("Tutorial Selector", canvas));
         sel.buttonImage = Obj("Tutorial Button", canvas, false).AddComponent<Image>();
         sel.tutorialList = new[] { new uiTutorialSelector.tutorialEntry { name = "Room", location = new[] { "LeftLivingRoom" }, showFirstTime = true, prefab = hint, icon = new Sprite() } };

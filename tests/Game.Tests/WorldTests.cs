@@ -26,7 +26,7 @@ public class WorldTests : GameTest
 
     static void Fade() { Engine.Frame(); Find<FadeOutController>().startTransition(); Engine.Frames(5); }
 
-    // Picked up, carried off its seat onto a door, released there.
+    // Picked up, carried off its seat onto a door (its body slipping off the door's trigger), released there.
     static void DropOnDoor(ponyController pc, string door)
     {
         var body = pc.armature.body;
@@ -34,6 +34,8 @@ public class WorldTests : GameTest
         body.SendMessage("OnMouseDown");
         pc.sitPoint?.SendMessage("OnTriggerExit2D", body.transform.Find("Sit Point Collider").GetComponent<Collider2D>());
         d.SendMessage("OnTriggerEnter2D", body.transform.Find("Door Collider").GetComponent<Collider2D>());
+        d.SendMessage("OnTriggerExit2D", body.GetComponent<Collider2D>());
+        Assert.True(GC.transitionReady && pc.DTC == d); // another collider leaving does not take the pony off the door
         body.SendMessage("OnTriggerEnter2D", d.GetComponent<Collider2D>());
         body.SendMessage("OnMouseUp");
         Engine.Frame();
@@ -66,6 +68,12 @@ public class WorldTests : GameTest
         Assert.Equal(3f, Camera.main.transform.position.x);
         Assert.Null(Pony(0));
         Assert.NotNull(Pony(1));
+
+        // A pony sent to a spawn point this scene lacks comes back where it was saved.
+        PlayerPrefs.SetInt("ponyDSPEnabled1", 1);
+        PlayerPrefs.SetString("ponyDestinationDSP1", "Old Door");
+        Load("TestMapHospital");
+        Assert.Equal(PlayerPrefs.GetFloat("positionX_1"), Pony(1).transform.position.x);
     }
 
     [Fact]
@@ -259,6 +267,7 @@ public class WorldTests : GameTest
 
         hint.nextSlide();
         Assert.Equal(locale[12], hint.textRenderer.text);
+        Assert.True(ui.buttons.activeSelf && !ui.zoomInButton.activeSelf); // the disabled slide skipped, the first one's hidden buttons back
         hint.nextSlide();
         Assert.False(hint.gameObject.activeSelf);
         Assert.True(ui.buttons.activeSelf);

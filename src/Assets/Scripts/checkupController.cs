@@ -99,7 +99,7 @@ public class checkupController : MonoBehaviour {
             generatePhysicalInjure(ref physicalInjures);
         }
 
-        if (isChecked || !PT.currentPonyState.isPatient) {
+        if (isChecked || (PT != null && !PT.currentPonyState.isPatient)) {
             if (PT != null) {
                 if (PT.healthStatsComponent.injureList.Count == 0) {
                     releaseButton.SetActive(true);
@@ -110,7 +110,7 @@ public class checkupController : MonoBehaviour {
 
     void OnLevelWasLoaded(int level) {
         PT = GameObject.FindObjectOfType<ponyTransition>();
-        PT.currentPonyState.transitionState = 0;
+        if (PT != null) PT.currentPonyState.transitionState = 0;
     }
 
     void generatePhysicalInjure(ref List<uiSolutionLayerController.Injure> physicalInjures) {

@@ -45,7 +45,7 @@ public class cureShopController : MonoBehaviour {
 
         for (int i = 0; i < itemList.Length; i++) {
             itemList[i].getItemData(uiItemList[i]);
-            uiItemList[i].transform.GetChild(1).GetComponent<Text>().text = GC.locales.getLocalizatedString(itemList[i].name, 0);
+            if (GC != null) uiItemList[i].transform.GetChild(1).GetComponent<Text>().text = GC.locales.getLocalizatedString(itemList[i].name, 0);
             uiItemList[i].SetActive(true);
         }
         
@@ -57,7 +57,7 @@ public class cureShopController : MonoBehaviour {
     void OnEnable() {
         if (GC == null) GC = GameObject.FindObjectOfType<gameController>();
         if (inventory == null) inventory = GameObject.FindObjectOfType<Inventory>();
-        updateCount();
+        if (inventory != null) updateCount();
     }
 
     void updateCount() {

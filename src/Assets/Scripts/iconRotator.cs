@@ -12,18 +12,18 @@ public class iconRotator : MonoBehaviour {
     
     private void Start()
     {
-	    transform.Rotate(0, 0, startRotation);
+	    transform.Rotate(0, 0, invertRotation ? -startRotation : startRotation);
     }
     
     private void Update()
     {        
         if(invertRotation)
         {
-            if (transform.rotation.eulerAngles.z >= maxRotationLimit)
+            if (360 - transform.rotation.eulerAngles.z >= maxRotationLimit)
             {
                 forwardRotation = true;
             }
-            if (transform.rotation.eulerAngles.z <= minRotationLimit)
+            if (360 - transform.rotation.eulerAngles.z <= minRotationLimit)
             {
                 forwardRotation = false;
             }

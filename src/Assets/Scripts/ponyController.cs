@@ -400,8 +400,8 @@ public class ponyController : MonoBehaviour
                                                      (byte)PlayerPrefs.GetInt($"ponyHairColor_g_{ponyID}", 114),
                                                      (byte)PlayerPrefs.GetInt($"ponyHairColor_b_{ponyID}", 252),
                                                      255);
-        currentPonyState.ponyEyesColor = new Color32((byte)PlayerPrefs.GetInt($"ponyEyesColor_r_{ponyID}", 153),
-                                                     (byte)PlayerPrefs.GetInt($"ponyEyesColor_g_{ponyID}", 255),
+        currentPonyState.ponyEyesColor = new Color32((byte)PlayerPrefs.GetInt($"ponyEyesColor_r_{ponyID}", 0),
+                                                     (byte)PlayerPrefs.GetInt($"ponyEyesColor_g_{ponyID}", 153),
                                                      (byte)PlayerPrefs.GetInt($"ponyEyesColor_b_{ponyID}", 255),
                                                      255);
         currentPonyState.ponyBodyColor = new Color32((byte)PlayerPrefs.GetInt($"ponyBodyColor_r_{ponyID}", 252),
@@ -847,11 +847,11 @@ public class ponyController : MonoBehaviour
 
             if (!currentPonyState.isPatient)
             {
-                currentPonyState.foodValue = Mathf.Max(0, currentPonyState.foodValue - 0.0025000002f);
-                currentPonyState.waterValue = Mathf.Max(0, currentPonyState.waterValue - 0.0025000002f);
-                currentPonyState.sleepValue = Mathf.Max(0, currentPonyState.sleepValue - 0.0025000002f);
-                currentPonyState.toiletValue = Mathf.Max(0, currentPonyState.toiletValue - 0.0025000002f);
-                currentPonyState.moodValue = Mathf.Max(0, currentPonyState.moodValue - 0.0025000002f);
+                currentPonyState.foodValue = Mathf.Max(0, currentPonyState.foodValue - 0.15f * Time.deltaTime);
+                currentPonyState.waterValue = Mathf.Max(0, currentPonyState.waterValue - 0.15f * Time.deltaTime);
+                currentPonyState.sleepValue = Mathf.Max(0, currentPonyState.sleepValue - 0.15f * Time.deltaTime);
+                currentPonyState.toiletValue = Mathf.Max(0, currentPonyState.toiletValue - 0.15f * Time.deltaTime);
+                currentPonyState.moodValue = Mathf.Max(0, currentPonyState.moodValue - 0.15f * Time.deltaTime);
             }
 
             if (currentPonyState.currentHat != -1)

@@ -137,6 +137,8 @@ public class settingsMenuController : MonoBehaviour
 			this.locales.SwitchLanguage(1);
 		else
 			this.locales.SwitchLanguage(0);
+		enLangIcon.color = this.locales.currentLocale == 0 ? new Color (1, 1, 1, 1) : new Color (0.5f, 0.5f, 0.5f, 1);
+		ruLangIcon.color = this.locales.currentLocale == 1 ? new Color (1, 1, 1, 1) : new Color (0.5f, 0.5f, 0.5f, 1);
 	}
 
 	public void SwitchLanguage(int newLang)

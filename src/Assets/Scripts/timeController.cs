@@ -51,6 +51,8 @@ public class timeController : MonoBehaviour
         UnityWebRequest myHttpWebRequest = UnityWebRequest.Get("http://www.microsoft.com");
         yield return myHttpWebRequest.Send();
         var netTime = myHttpWebRequest.GetResponseHeader("date");
+        myHttpWebRequest.Dispose();
+        if (netTime == null) yield break;
         string[] lastTimeStamp = new string[3];
         int[] loginDays = new int[3];
         int[] isClosed = new int[3];

@@ -58,6 +58,8 @@ public class timerController : MonoBehaviour
                 }
 
                 
+            } else if (events[i].started) {
+                lastEventTime[i] += Time.deltaTime;
             }
         }
 	}

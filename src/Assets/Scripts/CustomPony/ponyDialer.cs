@@ -41,15 +41,15 @@ public class ponyDialer : MonoBehaviour
         {
             cloudType = 1;
         }
-        else if (quote.Length > 21 && quote.Length <= 34)
+        else if (quote.Length > 21 && quote.Length <= 36)
         {
             cloudType = 2;
         }
-        else if (quote.Length > 34 && quote.Length <= 45)
+        else if (quote.Length > 36 && quote.Length <= 48)
         {
             cloudType = 3;
         }
-        else if (quote.Length > 45 && quote.Length <= 55)
+        else if (quote.Length > 48 && quote.Length <= 55)
         {
             cloudType = 4;
         }

@@ -57,6 +57,7 @@ public class ponyDragController : MonoBehaviour
         }
 
         draggingEffect.enableEmission = false;
+        draggableJointPosition = draggableJoint.transform.localPosition;
         draggableJoint.transform.localPosition = draggableJointPosition;
     }
 

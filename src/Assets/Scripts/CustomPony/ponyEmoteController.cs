@@ -58,11 +58,12 @@ public class ponyEmoteController : MonoBehaviour
 
         mouthAnimator.transform.GetComponent<SpriteRenderer>().color = currentEmote.coloredTexture ? PC.currentPonyState.ponyBodyColor : new Color32(255, 255, 255, 255);
         mouthAnimator.runtimeAnimatorController = currentEmote.animation;
+        mouthAnimator.speed = 1f;
     }
 
     public void freezeEmote()
     {
-        mouthAnimator.GetComponent<Animator>().StopPlayback();
+        mouthAnimator.GetComponent<Animator>().speed = 0f;
     }
 
     public void eyeBlink()

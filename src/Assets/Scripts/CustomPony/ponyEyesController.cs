@@ -65,7 +65,7 @@ public class ponyEyesController : MonoBehaviour
                     setConstraintSource(leftEyeBack.GetComponent<UnityEngine.Animations.PositionConstraint>(), referencePointL);
                     setConstraintSource(rightEyeBack.GetComponent<UnityEngine.Animations.PositionConstraint>(), referencePointR);
 
-                    referenceCenterL.rotation = Quaternion.Euler(new Vector3(0, 0, mouseAngleR));
+                    referenceCenterL.rotation = Quaternion.Euler(new Vector3(0, 0, mouseAngleL));
                     referenceCenterR.rotation = Quaternion.Euler(new Vector3(0, 0, mouseAngleR));
                 }
 
@@ -77,7 +77,7 @@ public class ponyEyesController : MonoBehaviour
                     setConstraintSource(leftEyeFront.GetComponent<UnityEngine.Animations.PositionConstraint>(), referencePointL);
                     setConstraintSource(rightEyeFront.GetComponent<UnityEngine.Animations.PositionConstraint>(), referencePointR);
 
-                    referenceCenterL.rotation = Quaternion.Euler(new Vector3(0, 0, mouseAngleR));
+                    referenceCenterL.rotation = Quaternion.Euler(new Vector3(0, 0, mouseAngleL));
                     referenceCenterR.rotation = Quaternion.Euler(new Vector3(0, 0, mouseAngleR));
                 }
             }

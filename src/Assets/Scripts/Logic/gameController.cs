@@ -335,7 +335,7 @@ public class gameController : MonoBehaviour {
 
 		if ((SceneManager.GetActiveScene().name == "TestMapStreet") || (SceneManager.GetActiveScene().name == "TestMapForest")) {
 			if (AAC.getCurrentClip() != null) {
-				AAC.playMusic(streetMusicAmbient, true);
+				if (AAC.getCurrentClip() != streetMusicAmbient || !AAC.isPlayed()) AAC.playMusic(streetMusicAmbient, true);
 			} else {
 				AAC.playMusic (streetMusicAmbient, true);
 			}
@@ -654,7 +654,7 @@ public class gameController : MonoBehaviour {
 				SpawnPony(PatientPrefabs[0], new Vector3(sitPoint.transform.position.x, sitPoint.transform.position.y, getCurrentZLayer()), Quaternion.identity, true, true, false, b1, p2, p0, true, 0, true, "Hospital Bench 2/Sit Point 1");
 			}
 
-		} else if (PlayerPrefs.GetInt ("poniesNum") == 0) {
+		} else if (PlayerPrefs.GetInt ("poniesNum") == 0 && SceneManager.GetActiveScene().name == "TestMapHospital") {
 				int animalType = getAnimalID();
 				if (animalType == 1) {
 					SpawnPony(PatientPrefabs[animalType], new Vector3(5.54f, 1.8f, getCurrentZLayer()), Quaternion.identity, true, true, true, getRandomColor(), Color.white, Color.white, true, animalType);
@@ -665,7 +665,7 @@ public class gameController : MonoBehaviour {
 			//patient limiter
 				int patientsCount = 0;
 				currentPoniesNum = PlayerPrefs.GetInt("poniesNum", 0);
-				for (int i = 0; i < currentPoniesNum; i++) {
+				for (int i = 0; i < 255; i++) {
 					if ((PlayerPrefs.HasKey(string.Format("isPatient_{0}", i)))  && (PlayerPrefs.GetInt(string.Format("isPatient_{0}", i)) == 1)) {
 						patientsCount++;
 					}
@@ -726,8 +726,8 @@ public class gameController : MonoBehaviour {
 				if ((ponyLayer == 17) && (SceneManager.GetActiveScene().name != "TestMapBarbershop")) continue;
 				if ((ponyLayer < 0) || (ponyLayer > 17)) continue;
 					Debug.Log(string.Format("Pony #{0} Loaded.", i));
+					GameObject DSP = null;
 					if (doorTransition && (i == transitionPonyID) || (ponyTransitionState == 1)) {
-						GameObject DSP = null;
 						DSP = getDSP(i);
 						if (DSP != null) {
 							if (PlayerPrefs.GetInt(string.Format("isPatient_{0}", i), 1) == 1) {
@@ -741,7 +741,8 @@ public class gameController : MonoBehaviour {
 							transitionPonyID = -1;
 							PlayerPrefs.SetInt(string.Format("transitionState_{0}", i), 0);
 						}
-					} else {
+					}
+					if (DSP == null) {
 					Debug.Log(string.Format("Load Pony #{0} by coords (x = {1}, y = {2}, z = {3}", i, PlayerPrefs.GetFloat(string.Format("positionX_{0}", i), 0.0f), PlayerPrefs.GetFloat(string.Format("positionY_{0}", i), 0.0f), PlayerPrefs.GetFloat(string.Format("positionZ_{0}", i), 0.0f)));
 					if (PlayerPrefs.GetInt(string.Format("isPatient_{0}", i), 1) == 1) {
 						int ponyAnimalType = PlayerPrefs.GetInt(string.Format("animalType_{0}", i), 0);

@@ -210,6 +210,10 @@ public class ponyAI : MonoBehaviour
                     {
                         this.setAIState(AIStateList.Falling);
                     }
+                    else
+                    {
+                        this.setAIState(AIStateList.Standing);
+                    }
                 }
                 break;
             case AIStateList.Falling:
@@ -240,9 +244,12 @@ public class ponyAI : MonoBehaviour
                 {
                     if (!this.PC.isSitDown)
                     {
-                        this.setAIState(AIStateList.Falling);
+                        if (this.currentAIState != AIStateList.Falling)
+                        {
+                            this.setAIState(AIStateList.Falling);
+                        }
                     }
-                    else if (!this.PC.isAdvancedSitPoint)
+                    else if (!this.PC.isAdvancedSitPoint && this.currentAIState != AIStateList.SittingOnChair)
                     {
                         this.setAIState(AIStateList.SittingOnChair);
                     }

@@ -164,6 +164,10 @@ public class hatShopController : MonoBehaviour
     public void previousPage()
     {
         selectedHatID = -1;
+        hideSelectors();
+        hatPrice.SetActive(false);
+        hatPriceIcon.gameObject.SetActive(false);
+        buyHatButton.SetActive(false);
         hatPage = Mathf.Max(0, hatPage - 1);
         if (hatPage == 0)
         {
@@ -181,6 +185,10 @@ public class hatShopController : MonoBehaviour
             return;
         }
         selectedHatID = -1;
+        hideSelectors();
+        hatPrice.SetActive(false);
+        hatPriceIcon.gameObject.SetActive(false);
+        buyHatButton.SetActive(false);
         if (currentCategory == 0)
         {
             hatPage = Mathf.Min(Mathf.FloorToInt((GC.hatList.Length - 1) / 3), hatPage + 1);

@@ -58,7 +58,7 @@ public class livingRoomController : MonoBehaviour
     void OnLevelWasLoaded(int level) {
         PTC = FindObjectOfType<ponyTransition>();
 
-        PTC.currentPonyState.transitionState = 0;
+        if (PTC != null) PTC.currentPonyState.transitionState = 0;
         Debug.Log("TRANSITION HOOK LOADED");
     }
 

@@ -33,6 +33,7 @@ public class uiGameMenu : MonoBehaviour {
         {
             GC.SAC.playButtonSound();
         }
+        if (GC == null) return;
         if (newLang == 0)
         {
             GC.locales.SwitchLanguage(0);

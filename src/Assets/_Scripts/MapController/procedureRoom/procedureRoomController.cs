@@ -31,7 +31,7 @@ public class procedureRoomController : MonoBehaviour
     void OnLevelWasLoaded(int level)
     {
         PTC = FindObjectOfType<ponyTransition>();
-        PTC.currentPonyState.transitionState = 0;
+        if (PTC != null) PTC.currentPonyState.transitionState = 0;
         Debug.Log("TRANSITION HOOK LOADED");
     }
 
@@ -58,10 +58,6 @@ public class procedureRoomController : MonoBehaviour
             {
                 int index = cureNameList.IndexOf(PTC.healthStatsComponent.injureList[i].profile.cureName);
                 cureAmountList[index] += PTC.healthStatsComponent.injureList[i].profile.cureAmount;
-                if (PTC.healthStatsComponent.getCureAmount(PTC.healthStatsComponent.injureList[i].profile.cureName) != -1)
-                {
-                    cureAmountList[index] -= PTC.healthStatsComponent.getCureAmount(PTC.healthStatsComponent.injureList[i].profile.cureName);
-                }
             }
             else
             {
@@ -171,11 +167,11 @@ public class procedureRoomController : MonoBehaviour
         gameController.SAC.playButtonSound();
         gameController.uiObjectHandler = false;
         gameController.uiObjectInstance = null;
-        PlayerPrefs.SetInt(string.Format("ponyDSPEnabled{0}", PTC.currentPonyState.idValue), 1);
-        PlayerPrefs.SetString(string.Format("ponyDestinationDSP{0}", PTC.currentPonyState.idValue), SceneManager.GetActiveScene().name);
-        PlayerPrefs.Save();
         if (PTC != null)
         {
+            PlayerPrefs.SetInt(string.Format("ponyDSPEnabled{0}", PTC.currentPonyState.idValue), 1);
+            PlayerPrefs.SetString(string.Format("ponyDestinationDSP{0}", PTC.currentPonyState.idValue), SceneManager.GetActiveScene().name);
+            PlayerPrefs.Save();
             PTC.SaveTransitionData();
             Destroy(PTC.gameObject);   
         }

@@ -40,7 +40,7 @@ public class pochkaStoneController : MonoBehaviour
                 PMG.transform.GetComponent<audioController>().playSound(deathSounds[soundIndex]);
             }
             GameObject particle = Instantiate(particlePrefab, transform.position, particlePrefab.transform.rotation);
-            particle.transform.SetParent(transform);
+            particle.transform.SetParent(transform.parent);
             particle.transform.localScale = new Vector3(0.25f, 0.25f, 0.25f);
             particle.transform.GetChild(0).localScale = new Vector3(0.2f, 0.2f, 0.2f);
         }
