@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using static Host;
 
-// What the host builds for the pony jobs (J10, J11, J17-J24) on top of Host's scenes.
+// What the host builds for the pony tests on top of Host's scenes.
 public static class PonyScenes
 {
     public static void Install()
