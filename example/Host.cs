@@ -135,9 +135,9 @@ public static class Host
         gc.hairList = new gameController.hairProfile[6];
         for (int i = 0; i < gc.hairList.Length; i++)
         {
-            var two = new[] { Vector2.zero, Vector2.zero };
-            var one = new[] { Vector2.one, Vector2.one };
-            gc.hairList[i] = new gameController.hairProfile { name = "Hair " + i, hasSecondLayer = i % 2 == 0, mainLayer = new Sprite(), secondLayer = new Sprite(), offset = two, uiOffset = two, scale = one, uiScale = one };
+            var zeros = new[] { Vector2.zero, Vector2.zero };
+            var ones = new[] { Vector2.one, Vector2.one };
+            gc.hairList[i] = new gameController.hairProfile { name = "Hair " + i, hasSecondLayer = i % 2 == 0, mainLayer = new Sprite(), secondLayer = new Sprite(), offset = zeros, uiOffset = zeros, scale = ones, uiScale = ones };
         }
         gc.hatList = new gameController.hatProfile[11];
         for (int i = 0; i < 11; i++) gc.hatList[i] = new gameController.hatProfile { name = "Hat " + i, cost = 100, isRubies = i % 3 == 0, platformerScale = Vector3.one, uiScale = Vector3.one, icon = new Sprite() };
@@ -368,8 +368,8 @@ public static class Host
         var snd = Obj("Sound Emitter", root.transform);
         snd.AddComponent<AudioSource>();
         pc.soundEmitter = Add<audioController>(snd);
-        AudioClip[] S(string n) => new[] { Clip(name + " " + n, 1f) };
-        pc.soundList = new ponyController.animalSounds { idleSounds = S("Idle"), grabSounds = S("Grab"), bumpSounds = S("Bump"), chewSounds = S("Chew"), sleepSounds = S("Sleep") };
+        AudioClip[] Sounds(string n) => new[] { Clip(name + " " + n, 1f) };
+        pc.soundList = new ponyController.animalSounds { idleSounds = Sounds("Idle"), grabSounds = Sounds("Grab"), bumpSounds = Sounds("Bump"), chewSounds = Sounds("Chew"), sleepSounds = Sounds("Sleep") };
         pc.animationList = new[] { new ponyController.ponyAnimation { name = "Ragdoll" }, new ponyController.ponyAnimation { name = "Sit" }, new ponyController.ponyAnimation { name = "Sleeping" } };
         pc.followButton = Obj("Follow Button", root.transform);
         pc.followButton.AddComponent<Button>();
