@@ -139,10 +139,10 @@ public class HospitalRulesTests : GameTest, IDisposable
         Load("Menu"); Play();
         ToRoom(0);
         var sl = Checkup();
-        var pony = Keys0();
+        var saved = Keys0();
         sl.ConfirmSolution();
         Assert.Equal(new string[0], Keys0());
-        Assert.Equal(37, pony.Length);
+        Assert.Equal(37, saved.Length);
     }
 
     // The checkup cancelled after measuring: nothing is saved, the patient stands at the checkup room's door unchecked.
