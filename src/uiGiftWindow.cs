@@ -79,7 +79,7 @@ public class uiGiftWindow : MonoBehaviour {
         {
             if (mainWindow.transform.GetChild(0).GetComponent<Animator>() == null)
             {
-                Animator anim = mainWindow.transform.GetChild(0).gameObject.AddComponent<Animator>() as Animator;
+                Animator anim = mainWindow.transform.GetChild(0).gameObject.AddComponent<Animator>();
                 anim.runtimeAnimatorController = giftAnimation;
                 mainWindow.transform.GetChild(0).GetComponent<Image>().sprite = normalSprite;
                 timerSLT.stringID = 124;
