@@ -128,8 +128,7 @@ public class operationRoomController : MonoBehaviour
 			var checkingInjure = PTC.healthStatsComponent.injureList [i];
 			if (checkingInjure.profile.healingType == "Operation") 
 			{
-				var _checkingInjure = PTC.healthStatsComponent.injureList [i];
-				if (_checkingInjure.profile.limbID == limbID) 
+				if (checkingInjure.profile.limbID == limbID) 
 				{
 					return true;
 				}
@@ -145,8 +144,7 @@ public class operationRoomController : MonoBehaviour
 			var checkingInjure = PTC.healthStatsComponent.injureList [i];
 			if (checkingInjure.profile.healingType == "Operation") 
 			{
-				var _checkingInjure = PTC.healthStatsComponent.injureList [i];
-				if (_checkingInjure.profile.limbID == limbID) 
+				if (checkingInjure.profile.limbID == limbID) 
 				{
 					Debug.Log ("Removed: " + PTC.healthStatsComponent.injureList [i].name);
 					PTC.healthStatsComponent.injureList.Remove (PTC.healthStatsComponent.injureList[i]);
