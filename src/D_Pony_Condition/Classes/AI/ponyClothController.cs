@@ -28,10 +28,10 @@ public class ponyClothController : MonoBehaviour
 
     public void setClothes()
     {
-        int num = ((!this.isLaying) ? this.PC.currentPonyState.currentCloth : this.PTC.currentPonyState.currentCloth);
-        int num2 = ((!this.isLaying) ? this.PC.currentPonyState.selectedColorPreset : this.PTC.currentPonyState.selectedColorPreset);
-        bool flag = ((!this.isLaying) ? this.PC.currentPonyState.isPatient : this.PTC.currentPonyState.isPatient);
-        if (num == -1 && !flag || SceneManager.GetActiveScene().name == "Construction_OperationRoom")
+        int clothID = ((!this.isLaying) ? this.PC.currentPonyState.currentCloth : this.PTC.currentPonyState.currentCloth);
+        int colorPreset = ((!this.isLaying) ? this.PC.currentPonyState.selectedColorPreset : this.PTC.currentPonyState.selectedColorPreset);
+        bool isPatient = ((!this.isLaying) ? this.PC.currentPonyState.isPatient : this.PTC.currentPonyState.isPatient);
+        if (clothID == -1 && !isPatient || SceneManager.GetActiveScene().name == "Construction_OperationRoom")
         {
             this.shirtBaseLayer.SetActive(false);
             this.legsBaseLayer.SetActive(false);
@@ -42,7 +42,7 @@ public class ponyClothController : MonoBehaviour
             this.pampers.SetActive(SceneManager.GetActiveScene().name != "Construction_OperationRoom");
             return;
         }
-        if (flag)
+        if (isPatient)
         {
             if (this.isLaying)
             {
@@ -57,14 +57,14 @@ public class ponyClothController : MonoBehaviour
                 this.legsLeftLayer.GetComponent<SpriteRenderer>().sortingOrder = this.PC.armature.body.transform.GetComponent<SpriteRenderer>().sortingOrder + 15;
                 this.legsRightLayer.GetComponent<SpriteRenderer>().sortingOrder = this.PC.armature.body.transform.GetComponent<SpriteRenderer>().sortingOrder + 15;
             }
-            if (num2 != -1)
+            if (colorPreset != -1)
             {
-                this.shirtBaseLayer.GetComponent<SpriteRenderer>().color = this.GC.patientClothColors[num2];
-                this.shirtLeftLayer.GetComponent<SpriteRenderer>().color = this.GC.patientClothColors[num2];
-                this.shirtRightLayer.GetComponent<SpriteRenderer>().color = this.GC.patientClothColors[num2];
-                this.legsLeftLayer.GetComponent<SpriteRenderer>().color = this.GC.patientClothColors[num2];
-                this.legsRightLayer.GetComponent<SpriteRenderer>().color = this.GC.patientClothColors[num2];
-                this.legsBaseLayer.GetComponent<SpriteRenderer>().color = this.GC.patientClothColors[num2];
+                this.shirtBaseLayer.GetComponent<SpriteRenderer>().color = this.GC.patientClothColors[colorPreset];
+                this.shirtLeftLayer.GetComponent<SpriteRenderer>().color = this.GC.patientClothColors[colorPreset];
+                this.shirtRightLayer.GetComponent<SpriteRenderer>().color = this.GC.patientClothColors[colorPreset];
+                this.legsLeftLayer.GetComponent<SpriteRenderer>().color = this.GC.patientClothColors[colorPreset];
+                this.legsRightLayer.GetComponent<SpriteRenderer>().color = this.GC.patientClothColors[colorPreset];
+                this.legsBaseLayer.GetComponent<SpriteRenderer>().color = this.GC.patientClothColors[colorPreset];
             }
             this.shirtBaseLayer.GetComponent<SpriteRenderer>().sprite = this.GC.patientCloth.shirtBodySprite;
             this.shirtBaseLayer.SetActive(true);
@@ -81,41 +81,41 @@ public class ponyClothController : MonoBehaviour
         }
         else
         {
-            if (this.shirtBaseLayer.activeSelf != (num != -1) || this.shirtBaseLayer.GetComponent<SpriteRenderer>().sprite != this.GC.clothList[num].shirtBodySprite)
+            if (this.shirtBaseLayer.activeSelf != (clothID != -1) || this.shirtBaseLayer.GetComponent<SpriteRenderer>().sprite != this.GC.clothList[clothID].shirtBodySprite)
             {
-                this.shirtBaseLayer.GetComponent<SpriteRenderer>().sprite = this.GC.clothList[num].shirtBodySprite;
-                this.legsBaseLayer.GetComponent<SpriteRenderer>().sprite = this.GC.clothList[num].legsBodySprite;
-                this.shirtBaseLayer.SetActive(num != -1);
-                this.legsBaseLayer.SetActive(num != -1 && this.GC.clothList[num].hasPants);
+                this.shirtBaseLayer.GetComponent<SpriteRenderer>().sprite = this.GC.clothList[clothID].shirtBodySprite;
+                this.legsBaseLayer.GetComponent<SpriteRenderer>().sprite = this.GC.clothList[clothID].legsBodySprite;
+                this.shirtBaseLayer.SetActive(clothID != -1);
+                this.legsBaseLayer.SetActive(clothID != -1 && this.GC.clothList[clothID].hasPants);
             }
-            if (this.shirtLeftLayer.activeSelf != (num != -1) || this.shirtLeftLayer.GetComponent<SpriteRenderer>().sprite != this.GC.clothList[num].shirtHandSprite)
+            if (this.shirtLeftLayer.activeSelf != (clothID != -1) || this.shirtLeftLayer.GetComponent<SpriteRenderer>().sprite != this.GC.clothList[clothID].shirtHandSprite)
             {
-                this.shirtLeftLayer.GetComponent<SpriteRenderer>().sprite = this.GC.clothList[num].shirtHandSprite;
-                this.shirtLeftLayer.SetActive(num != -1);
+                this.shirtLeftLayer.GetComponent<SpriteRenderer>().sprite = this.GC.clothList[clothID].shirtHandSprite;
+                this.shirtLeftLayer.SetActive(clothID != -1);
             }
-            if (this.shirtRightLayer.activeSelf != (num != -1) || this.shirtRightLayer.GetComponent<SpriteRenderer>().sprite != this.GC.clothList[num].shirtHandSprite)
+            if (this.shirtRightLayer.activeSelf != (clothID != -1) || this.shirtRightLayer.GetComponent<SpriteRenderer>().sprite != this.GC.clothList[clothID].shirtHandSprite)
             {
-                this.shirtRightLayer.GetComponent<SpriteRenderer>().sprite = this.GC.clothList[num].shirtHandSprite;
-                this.shirtRightLayer.SetActive(num != -1);
+                this.shirtRightLayer.GetComponent<SpriteRenderer>().sprite = this.GC.clothList[clothID].shirtHandSprite;
+                this.shirtRightLayer.SetActive(clothID != -1);
             }
-            if (this.legsLeftLayer.activeSelf != (num != -1) || this.legsLeftLayer.GetComponent<SpriteRenderer>().sprite != this.GC.clothList[num].legsFootSprite)
+            if (this.legsLeftLayer.activeSelf != (clothID != -1) || this.legsLeftLayer.GetComponent<SpriteRenderer>().sprite != this.GC.clothList[clothID].legsFootSprite)
             {
-                this.legsLeftLayer.GetComponent<SpriteRenderer>().sprite = this.GC.clothList[num].legsFootSprite;
-                this.legsLeftLayer.SetActive(num != -1 && this.GC.clothList[num].hasPants);
+                this.legsLeftLayer.GetComponent<SpriteRenderer>().sprite = this.GC.clothList[clothID].legsFootSprite;
+                this.legsLeftLayer.SetActive(clothID != -1 && this.GC.clothList[clothID].hasPants);
             }
-            if (this.legsRightLayer.activeSelf != (num != -1) || this.legsRightLayer.GetComponent<SpriteRenderer>().sprite != this.GC.clothList[num].legsFootSprite)
+            if (this.legsRightLayer.activeSelf != (clothID != -1) || this.legsRightLayer.GetComponent<SpriteRenderer>().sprite != this.GC.clothList[clothID].legsFootSprite)
             {
-                this.legsRightLayer.GetComponent<SpriteRenderer>().sprite = this.GC.clothList[num].legsFootSprite;
-                this.legsRightLayer.SetActive(num != -1 && this.GC.clothList[num].hasPants);
+                this.legsRightLayer.GetComponent<SpriteRenderer>().sprite = this.GC.clothList[clothID].legsFootSprite;
+                this.legsRightLayer.SetActive(clothID != -1 && this.GC.clothList[clothID].hasPants);
             }
             if (this.isLaying)
             {
-                this.shirtBaseLayer.GetComponent<SpriteRenderer>().sortingOrder = ((!this.GC.clothList[num].overrideBodySorting) ? 9950 : 10005);
+                this.shirtBaseLayer.GetComponent<SpriteRenderer>().sortingOrder = ((!this.GC.clothList[clothID].overrideBodySorting) ? 9950 : 10005);
             }
             else
             {
-                this.shirtBaseLayer.GetComponent<SpriteRenderer>().sortingOrder = ((!this.GC.clothList[num].overrideBodySorting) ? (this.PC.armature.body.transform.GetComponent<SpriteRenderer>().sortingOrder + 20) : (this.PC.armature.body.transform.GetComponent<SpriteRenderer>().sortingOrder + 40));
-                this.legsBaseLayer.GetComponent<SpriteRenderer>().sortingOrder = ((!this.GC.clothList[num].overrideBodySorting) ? (this.PC.armature.body.transform.GetComponent<SpriteRenderer>().sortingOrder + 40) : (this.PC.armature.body.transform.GetComponent<SpriteRenderer>().sortingOrder + 60));
+                this.shirtBaseLayer.GetComponent<SpriteRenderer>().sortingOrder = ((!this.GC.clothList[clothID].overrideBodySorting) ? (this.PC.armature.body.transform.GetComponent<SpriteRenderer>().sortingOrder + 20) : (this.PC.armature.body.transform.GetComponent<SpriteRenderer>().sortingOrder + 40));
+                this.legsBaseLayer.GetComponent<SpriteRenderer>().sortingOrder = ((!this.GC.clothList[clothID].overrideBodySorting) ? (this.PC.armature.body.transform.GetComponent<SpriteRenderer>().sortingOrder + 40) : (this.PC.armature.body.transform.GetComponent<SpriteRenderer>().sortingOrder + 60));
                 this.shirtLeftLayer.GetComponent<SpriteRenderer>().sortingOrder = this.PC.armature.body.transform.GetComponent<SpriteRenderer>().sortingOrder + 30;
                 this.shirtRightLayer.GetComponent<SpriteRenderer>().sortingOrder = this.PC.armature.body.transform.GetComponent<SpriteRenderer>().sortingOrder + 30;
                 this.legsLeftLayer.GetComponent<SpriteRenderer>().sortingOrder = this.PC.armature.body.transform.GetComponent<SpriteRenderer>().sortingOrder + 15;
