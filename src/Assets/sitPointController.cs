@@ -17,13 +17,13 @@ public class sitPointController : MonoBehaviour
     {
         if (collision.gameObject.name == "Sit Point Collider")
         {
-            ponyAI PC = collision.transform.parent.parent.parent.GetComponent<ponyAI>();
-            if (PC.currentAIState != ponyAI.AIStateList.Picking)
+            ponyAI AIController = collision.transform.parent.parent.parent.GetComponent<ponyAI>();
+            if (AIController.currentAIState != ponyAI.AIStateList.Picking)
 			{
 				return;
             }
 
-            PC.PC.sitPoint = gameObject;
+            AIController.PC.sitPoint = gameObject;
         }
     }
 
