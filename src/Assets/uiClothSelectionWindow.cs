@@ -26,38 +26,38 @@ public class uiClothSelectionWindow : MonoBehaviour
         }
         buttons[0].transform.GetChild(1).gameObject.SetActive(true);
         buttons[0].SetActive(true);
-        int iterator = 0;
+        int buttonPosition = 0;
         for (int i = 0; i < GC.clothList.Length; i++)
         {
             if (PlayerPrefs.GetInt($"clothState_{i}", 0) == 1)
             {
-                buttons[iterator + 1].transform.GetChild(0).GetComponent<Image>().sprite = i == PC.currentPonyState.currentCloth ? selectedBackground : normalBackground;
-                buttons[iterator + 1].transform.GetChild(1).GetComponent<Image>().sprite = GC.clothList[i].icon;
-                buttons[iterator + 1].transform.GetChild(1).gameObject.SetActive(true);
-                buttons[iterator + 1].SetActive(true);
-                iterator++;
+                buttons[buttonPosition + 1].transform.GetChild(0).GetComponent<Image>().sprite = i == PC.currentPonyState.currentCloth ? selectedBackground : normalBackground;
+                buttons[buttonPosition + 1].transform.GetChild(1).GetComponent<Image>().sprite = GC.clothList[i].icon;
+                buttons[buttonPosition + 1].transform.GetChild(1).gameObject.SetActive(true);
+                buttons[buttonPosition + 1].SetActive(true);
+                buttonPosition++;
             }
         }
     }
 
     public void buttonClick(Image image)
     {
-        int id = 0;
+        int cloth = 0;
         for (int i = 0; i < GC.clothList.Length; i++)
         {
             if (image.sprite == GC.clothList[i].icon)
             {
-                id = i;
+                cloth = i;
             }
             else
             {
                 if (image.sprite == emptySprite)
                 {
-                    id = -1;
+                    cloth = -1;
                 }
             }
         }
-        PC.currentPonyState.currentCloth = id;
+        PC.currentPonyState.currentCloth = cloth;
         PC.saveState(PC.currentPonyState.idValue);
         drawButtons();
     }
