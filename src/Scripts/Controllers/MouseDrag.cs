@@ -30,11 +30,9 @@ public class MouseDrag : MonoBehaviour
         }
     }
 
-    Vector3 getResultPosition(Transform obj) {
+    Vector3 getResultPosition(Transform dragged) {
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-        Vector3 rPosition = ray.GetPoint((obj.position.z - Camera.main.transform.position.z) / ray.direction.z);
-
-        return rPosition;
+        return ray.GetPoint((dragged.position.z - Camera.main.transform.position.z) / ray.direction.z);
     }
 
 
