@@ -28,15 +28,15 @@ public class genericFurnitureController : MonoBehaviour
     {
         if (isCustomizable)
         {
-            int isSelected = 0;
+            int savedSprite = 0;
 
             if (categoryID == 3)
             {
-                isSelected = PlayerPrefs.GetInt(string.Format("furSprite_map{0}_cat{1}_id{2}", SceneManager.GetActiveScene().name, categoryID, itemID), 4);
+                savedSprite = PlayerPrefs.GetInt(string.Format("furSprite_map{0}_cat{1}_id{2}", SceneManager.GetActiveScene().name, categoryID, itemID), 4);
             }
             else
             {
-                isSelected = PlayerPrefs.GetInt(string.Format("furSprite_map{0}_cat{1}_id{2}", SceneManager.GetActiveScene().name, categoryID, itemID), 0);
+                savedSprite = PlayerPrefs.GetInt(string.Format("furSprite_map{0}_cat{1}_id{2}", SceneManager.GetActiveScene().name, categoryID, itemID), 0);
             }
 
             if (GC == null)
@@ -44,11 +44,11 @@ public class genericFurnitureController : MonoBehaviour
 			    GC = FindObjectOfType<gameController>();
 			}
 
-			if (GC != null && GC.furnitureList[categoryID].isOpened(isSelected))
+			if (GC != null && GC.furnitureList[categoryID].isOpened(savedSprite))
             {
-                selectedSprite = isSelected;
-                GetComponent<SpriteRenderer>().sprite = GC.furnitureList[categoryID].items[isSelected].icon;
-                GetComponent<SpriteRenderer>().size = GC.furnitureList[categoryID].items[isSelected].icon.bounds.size;
+                selectedSprite = savedSprite;
+                GetComponent<SpriteRenderer>().sprite = GC.furnitureList[categoryID].items[savedSprite].icon;
+                GetComponent<SpriteRenderer>().size = GC.furnitureList[categoryID].items[savedSprite].icon.bounds.size;
             }
         }
 
