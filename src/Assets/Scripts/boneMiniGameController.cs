@@ -17,9 +17,9 @@ public class boneMiniGameController : MonoBehaviour
 		public string name;
 		public Sprite[] chunks;
 
-		public Sprite getChunk(int num)
+		public Sprite getChunk(int index)
 		{
-			return chunks[num];
+			return chunks[index];
 		}
 	}
 
@@ -30,24 +30,24 @@ public class boneMiniGameController : MonoBehaviour
 		}
 	}
 
-	public void setRandomInt(List<int> array, int ID)
+	public void setRandomInt(List<int> idList, int ID)
 	{
 		int value = Random.Range (0, 8);
-		if (checkForDublicates (value, array)) 
+		if (checkForDublicates (value, idList)) 
 		{
-			setRandomInt (array, ID);
+			setRandomInt (idList, ID);
 		}
 		else 
 		{
-			array.Insert(ID, value);
+			idList.Insert(ID, value);
 		}
 	}
 
-	public bool checkForDublicates(int value, List<int> array)
+	public bool checkForDublicates(int value, List<int> idList)
 	{
-		for (int i = 0; i < array.Count; i++) 
+		for (int i = 0; i < idList.Count; i++) 
 		{
-			if (value == array [i])
+			if (value == idList [i])
 			{
 				return true;
 			}
