@@ -14,13 +14,13 @@ public class ponyBarController : MonoBehaviour
         this.warningSlotInstances = new List<GameObject>();
         this.warningSlotSpriteList = new List<Sprite>(5);
         this.warningSlotSprites = new List<Sprite>();
-        List<bool> bList = new List<bool>(5);
-        bList.Add(false);
-        bList.Add(false);
-        bList.Add(false);
-        bList.Add(false);
-        bList.Add(false);
-        this.isChangedSprite = bList;
+        List<bool> changedFlags = new List<bool>(5);
+        changedFlags.Add(false);
+        changedFlags.Add(false);
+        changedFlags.Add(false);
+        changedFlags.Add(false);
+        changedFlags.Add(false);
+        this.isChangedSprite = changedFlags;
     }
 
     private void Start()
