@@ -87,10 +87,10 @@ public class GenericUIItem : MonoBehaviour
 	{
 		if (!isDebug)
 		{
-			Vector3 ret = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			Vector3 cursorPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
-			ret.z = 0;
-			transform.position = ret;
+			cursorPosition.z = 0;
+			transform.position = cursorPosition;
 		}
 	}
 }
