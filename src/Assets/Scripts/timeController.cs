@@ -34,24 +34,24 @@ public class timeController : MonoBehaviour
         GC = FindObjectOfType<gameController>();
         StartCoroutine("GetInternetTime");
     }
-    public bool isEventTime(timeEvents ev_, string lastTimeStamp, int isClosed) {
+    public bool isEventTime(timeEvents timeEvent, string lastTimeStamp, int isClosed) {
         if(isClosed == 1 && lastTimeStamp.Length > 0) {
             DateTime lastLogin = DateTime.Parse(lastTimeStamp);
             if(lastLogin.Day == currentTime.Day && lastLogin.Month == currentTime.Month && lastLogin.Year == currentTime.Year) {
                 return false;
             }
         }
-        if (currentTime.Hour >= ev_.minTime.Hour && currentTime.Hour <= ev_.maxTime.Hour) {
+        if (currentTime.Hour >= timeEvent.minTime.Hour && currentTime.Hour <= timeEvent.maxTime.Hour) {
             return true;
         }
         return false;
     }
 
     public IEnumerator GetInternetTime() {
-        UnityWebRequest myHttpWebRequest = UnityWebRequest.Get("http://www.microsoft.com");
-        yield return myHttpWebRequest.Send();
-        var netTime = myHttpWebRequest.GetResponseHeader("date");
-        myHttpWebRequest.Dispose();
+        UnityWebRequest request = UnityWebRequest.Get("http://www.microsoft.com");
+        yield return request.Send();
+        var netTime = request.GetResponseHeader("date");
+        request.Dispose();
         if (netTime == null) yield break;
         string[] lastTimeStamp = new string[3];
         int[] loginDays = new int[3];
