@@ -113,8 +113,8 @@ public class uiHintController : MonoBehaviour
 	}
     //Render every entity on slide by slides timeline settings
 	private void renderSlide() {
-        localeLoader ll = FindObjectOfType<localeLoader>();
-        if (ll == null)
+        localeLoader locales = FindObjectOfType<localeLoader>();
+        if (locales == null)
 		{
 			return;
 		}
@@ -139,7 +139,7 @@ public class uiHintController : MonoBehaviour
 		for (int i = 0; i < hintSlides[currentSlide].objectsToShow.Length; i++)
 			hintSlides[currentSlide].objectsToShow[i].SetActive(true);
         //Localize text
-        textRenderer.text = ll.locale[hintSlides[currentSlide].textID];
+        textRenderer.text = locales.locale[hintSlides[currentSlide].textID];
         //Hide the arrow
 		arrowObject.SetActive(false);
         //Activate arrow if needed
