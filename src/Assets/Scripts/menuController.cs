@@ -51,15 +51,13 @@ public class MenuController : MonoBehaviour {
 	public void privacyTriggered()
 	{
 		this.gameController.SAC.playButtonSound();
-		string urlPath = @"https://privacy.example/policy";
-		Application.OpenURL(urlPath);
+		Application.OpenURL(@"https://privacy.example/policy");
 	}
 
 	public void socialTriggered()
 	{
 		this.gameController.SAC.playButtonSound();
-		string urlPath = @"https://social.example/studio-page";
-		Application.OpenURL(urlPath);
+		Application.OpenURL(@"https://social.example/studio-page");
 	}
 
 	public void achievementTriggered()
