@@ -80,8 +80,7 @@ public class uiController : MonoBehaviour
 			UpdateText("BITS", GC.GetComponent<gameController>().bitsAmount.ToString());
 			UpdateText("RUBY", GC.GetComponent<gameController>().rubiesAmount.ToString());
 		}
-		bool flag = SceneManager.GetActiveScene().name == "TestMapBarbershop" || SceneManager.GetActiveScene().name == "TestMapStreet" || SceneManager.GetActiveScene().name == "TestMapBeach";
-		mainCustomButton.gameObject.SetActive(!flag);
+		mainCustomButton.gameObject.SetActive(!(SceneManager.GetActiveScene().name == "TestMapBarbershop" || SceneManager.GetActiveScene().name == "TestMapStreet" || SceneManager.GetActiveScene().name == "TestMapBeach"));
 		OnLevelWasLoaded(0);
 	}
 
