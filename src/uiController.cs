@@ -158,8 +158,8 @@ public class uiController : MonoBehaviour
 
 	public void customWallPressed()
 	{
-		GameObject gameObject = GameObject.Find("Custom Buttons Group");
-		if (gameObject == null)
+		GameObject customButtonGroup = GameObject.Find("Custom Buttons Group");
+		if (customButtonGroup == null)
 		{
 			return;
 		}
@@ -170,7 +170,7 @@ public class uiController : MonoBehaviour
 		GC.SAC.playButtonSound();
 		ponySelectorLayer.SetActive(value: false);
 		GC.adC.hideBanner();
-		gameObject.transform.GetChild(0).gameObject.SetActive(value: true);
+		customButtonGroup.transform.GetChild(0).gameObject.SetActive(value: true);
 		GC.isCustomWallPressed = true;
 		GC.isCustomItemsPressed = false;
 		secondCamera.SetActive(value: true);
