@@ -64,9 +64,7 @@ public class ponyDragController : MonoBehaviour
     Vector3 getResultPosition(Transform obj)
     {
         var ray = Camera.main.ScreenPointToRay(Input.mousePosition); //На Экран
-        var resPoint = ray.GetPoint((obj.position.z - Camera.main.transform.position.z) / ray.direction.z);
-
-        return resPoint;
+        return ray.GetPoint((obj.position.z - Camera.main.transform.position.z) / ray.direction.z);
     }
 
     private void OnMouseDrag()
