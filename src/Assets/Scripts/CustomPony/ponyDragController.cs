@@ -61,10 +61,10 @@ public class ponyDragController : MonoBehaviour
         draggableJoint.transform.localPosition = draggableJointPosition;
     }
 
-    Vector3 getResultPosition(Transform obj)
+    Vector3 getResultPosition(Transform draggedTransform)
     {
         var ray = Camera.main.ScreenPointToRay(Input.mousePosition); //На Экран
-        return ray.GetPoint((obj.position.z - Camera.main.transform.position.z) / ray.direction.z);
+        return ray.GetPoint((draggedTransform.position.z - Camera.main.transform.position.z) / ray.direction.z);
     }
 
     private void OnMouseDrag()
@@ -162,7 +162,7 @@ public class ponyDragController : MonoBehaviour
             cameraController camController = FindObjectOfType<cameraController>();
             camController.customFollowMode = false;
 
-            int ponyId = PlayerPrefs.GetInt("poniesNum");
+            int poniesNum = PlayerPrefs.GetInt("poniesNum");
 
             GC.draggablePony = gameObject;
 
@@ -208,7 +208,7 @@ public class ponyDragController : MonoBehaviour
                     }
                 }
 
-                PSC.setOffsetSorting(PC.isFollowMode ? 32500 - (15000 + ponyId * 100) : ponyId * 100);
+                PSC.setOffsetSorting(PC.isFollowMode ? 32500 - (15000 + poniesNum * 100) : poniesNum * 100);
 
                 if (!PC.currentPonyState.isDead())
                 {
