@@ -224,7 +224,7 @@ public class uiSelectPonyModule : MonoBehaviour
         if (GC.poniesList.Length <= 0)
             return;
 
-        int maxPonyPages = Mathf.CeilToInt((float)(getPoniesOnMap() / 3f));//вычислить количество страниц для возможных иконок пони
+        int maxPonyPages = Mathf.CeilToInt(getPoniesOnMap() / 3f);//вычислить количество страниц для возможных иконок пони
 
         currentPage = Mathf.Clamp(currentPage + 1, 0, Mathf.Max(0, maxPonyPages - 1)); //сместить номер страницы в меню иконок пони
 
@@ -238,7 +238,7 @@ public class uiSelectPonyModule : MonoBehaviour
         if (GC.poniesList.Length <= 0)
             return;
 
-        int maxPonyPages = Mathf.CeilToInt((float)(getPoniesOnMap() / 3f));//вычислить количество страниц для возможных иконок пони
+        int maxPonyPages = Mathf.CeilToInt(getPoniesOnMap() / 3f);//вычислить количество страниц для возможных иконок пони
 
         currentPage = Mathf.Clamp(currentPage - 1, 0, maxPonyPages); //сместить номер страницы в меню иконок пони
 
@@ -249,7 +249,7 @@ public class uiSelectPonyModule : MonoBehaviour
 
     public void setArrowVisible()//установка видимости кнопок, в зависимости от номера страниц
     {
-        int maxPonyPages = Mathf.CeilToInt((float)(getPoniesOnMap() / 3f)) - 1;//вычислить количество страниц для возможных иконок пони
+        int maxPonyPages = Mathf.CeilToInt(getPoniesOnMap() / 3f) - 1;//вычислить количество страниц для возможных иконок пони
 
         if (getPoniesOnMap() > 0)
         {
