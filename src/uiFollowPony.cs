@@ -233,8 +233,7 @@ public class uiFollowPony : MonoBehaviour
 			GameObject transitionObject = UnityEngine.Object.Instantiate(ponyTransitionPrefab, Vector3.zero, Quaternion.identity);
 			transitionObject.GetComponent<ponyTransition>().transferData(PC);
 			GC.SavePonies();
-			Transform parent = UnityEngine.Object.FindObjectOfType<Canvas>().gameObject.transform;
-			GameObject fadeOutObject = UnityEngine.Object.Instantiate(fadeOutPrefab, parent, worldPositionStays: false);
+			GameObject fadeOutObject = UnityEngine.Object.Instantiate(fadeOutPrefab, UnityEngine.Object.FindObjectOfType<Canvas>().gameObject.transform, worldPositionStays: false);
 			fadeOutObject.GetComponent<FadeOutController>().setSceneName("Construction_CustomScreen");
 		}
 	}
