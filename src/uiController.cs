@@ -295,7 +295,7 @@ public class uiController : MonoBehaviour
 		{
 			secondCamera.GetComponent<UnityEngine.Camera>().fieldOfView = UnityEngine.Camera.main.fieldOfView;
 		}
-		if (!(GC != null))
+		if (GC == null)
 		{
 			return;
 		}

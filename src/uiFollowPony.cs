@@ -240,7 +240,7 @@ public class uiFollowPony : MonoBehaviour
 
 	private void Update()
 	{
-		if (!(PC == null))
+		if (PC != null)
 		{
 			healthValueText.text = $"{Mathf.CeilToInt(PC.currentPonyState.hpValue / 10f)}";
 			foodValueText.text = $"{Mathf.CeilToInt(PC.currentPonyState.foodValue / 10f)}";
