@@ -197,9 +197,9 @@ public class ponyController : MonoBehaviour
         AIController = GetComponent<ponyAI>();
         idleSoundTimer = Random.Range(5f, 30f);
 
-        SpriteRenderer backHair = armature.hair.GetComponent<SpriteRenderer>();
-        SpriteRenderer frontHair = armature.hairBack.GetComponent<SpriteRenderer>();
-        setHairs(currentPonyState.currentHair, ref frontHair, ref backHair);
+        SpriteRenderer frontHair = armature.hair.GetComponent<SpriteRenderer>();
+        SpriteRenderer backHair = armature.hairBack.GetComponent<SpriteRenderer>();
+        setHairs(currentPonyState.currentHair, ref backHair, ref frontHair);
     }
 
     public void playSound(AudioClip clip)
@@ -489,13 +489,13 @@ public class ponyController : MonoBehaviour
                     return;
                 }
 
-                int DRI = 0;
+                int duplicateID = 0;
                 ponyCureList.CureProfile DupeCure = new ponyCureList.CureProfile();
-                if (FindObjectOfType<ponyCureList>().GetDuplicateCure(healthStats.cureList, eventString, out DRI, out DupeCure))
+                if (FindObjectOfType<ponyCureList>().GetDuplicateCure(healthStats.cureList, eventString, out duplicateID, out DupeCure))
                 {
                     /* Its duplicate, don't check type and simply inc. value */
                     DupeCure.cureAmount++;
-                    healthStats.cureList[DRI] = DupeCure;
+                    healthStats.cureList[duplicateID] = DupeCure;
                     healthStats.savePonyCures(currentPonyState.idValue);
                     healthStats.updateInjures(currentPonyState.idValue);
                     return;
