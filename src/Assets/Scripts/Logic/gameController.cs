@@ -620,10 +620,10 @@ public class gameController : MonoBehaviour {
 	}
 
 	int getAnimalID() {
-		int val = Random.Range(0, 3);
-		if (val == lastCreatedAnimal) return getAnimalID();
-			lastCreatedAnimal = val;
-			return val;
+		int animalID = Random.Range(0, 3);
+		if (animalID == lastCreatedAnimal) return getAnimalID();
+			lastCreatedAnimal = animalID;
+			return animalID;
 	}
 
 	Color getRandomColor() {
@@ -705,7 +705,7 @@ public class gameController : MonoBehaviour {
 
 			if (PlayerPrefs.HasKey(string.Format("ponyLayer_{0}", i))) {
 				int ponyLayer = PlayerPrefs.GetInt(string.Format("ponyLayer_{0}", i), 0);
-				int ponyTransitionState = PlayerPrefs.GetInt(string.Format("ponyDSPEnabled{0}", i), 0);
+				int ponyDSPEnabled = PlayerPrefs.GetInt(string.Format("ponyDSPEnabled{0}", i), 0);
 				if ((ponyLayer == 0) && (SceneManager.GetActiveScene().name != "TestMapHospital")) continue;
 				if ((ponyLayer == 1) && (SceneManager.GetActiveScene().name != "TestMapCheckUpRoom")) continue;
 				if ((ponyLayer == 2) && (SceneManager.GetActiveScene().name != "TestMapProcedure")) continue;
@@ -727,7 +727,7 @@ public class gameController : MonoBehaviour {
 				if ((ponyLayer < 0) || (ponyLayer > 17)) continue;
 					Debug.Log(string.Format("Pony #{0} Loaded.", i));
 					GameObject DSP = null;
-					if (doorTransition && (i == transitionPonyID) || (ponyTransitionState == 1)) {
+					if (doorTransition && (i == transitionPonyID) || (ponyDSPEnabled == 1)) {
 						DSP = getDSP(i);
 						if (DSP != null) {
 							if (PlayerPrefs.GetInt(string.Format("isPatient_{0}", i), 1) == 1) {
