@@ -140,9 +140,9 @@ public class checkupController : MonoBehaviour {
             physicalInjures.Add(injure);
         }
 
-        int opratePlosihAlert = UnityEngine.Random.Range(0, 100);
+        int damagedKidney = UnityEngine.Random.Range(0, 100);
 
-        if (opratePlosihAlert > 0 && opratePlosihAlert < 50) {
+        if (damagedKidney > 0 && damagedKidney < 50) {
             uiSolutionLayerController.Injure injure= new uiSolutionLayerController.Injure();
             injure.name = "Damaged Kidney";
             injure.limbID = 4;
