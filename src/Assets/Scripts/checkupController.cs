@@ -183,9 +183,7 @@ public class checkupController : MonoBehaviour {
     }
 
     public void releaseClick() {
-        int id = PT.currentPonyState.idValue;
-
-        GC.RemovePony(id);
+        GC.RemovePony(PT.currentPonyState.idValue);
         GC.transitionPonyID = -1;
         GC.bitsAmount += 1000;
 
