@@ -344,7 +344,7 @@ public class uiSolutionLayerController : MonoBehaviour
                         gameController.RemovePony(transition.currentPonyState.idValue);
                         gameController.transitionPonyID = -1;
 
-                        GameObject go = Object.Instantiate(fadeOutPrefab, GameObject.Find("Diagnosis Layer/Canvas").gameObject.transform, false) as GameObject;
+                        GameObject go = Object.Instantiate(fadeOutPrefab, GameObject.Find("Diagnosis Layer/Canvas").gameObject.transform, false);
                         go.GetComponent<FadeOutController>().setSceneName("TestMapHospital");
                     }
                     break;
@@ -385,7 +385,7 @@ public class uiSolutionLayerController : MonoBehaviour
                         if (PT != null)
                             Destroy(PT.gameObject);
 
-                        GameObject go = Object.Instantiate(fadeOutPrefab, GameObject.Find("Diagnosis Layer/Canvas").gameObject.transform, false) as GameObject;
+                        GameObject go = Object.Instantiate(fadeOutPrefab, GameObject.Find("Diagnosis Layer/Canvas").gameObject.transform, false);
                         go.GetComponent<FadeOutController>().setSceneName("TestMapHospital");
                     }
                     break;
