@@ -86,13 +86,13 @@ public class uiStatusWindowController : MonoBehaviour
         {
             ponyController pc = gameController.poniesList[0].GetComponent<ponyController>();
 
-            waterBar.GetComponent<Image>().material.SetFloat("_MaxX", (float)pc.currentPonyState.waterValue / 100f);
-            foodBar.GetComponent<Image>().material.SetFloat("_MaxX", (float)pc.currentPonyState.foodValue / 100f);
-            sleepBar.GetComponent<Image>().material.SetFloat("_MaxX", (float)pc.currentPonyState.sleepValue / 100f);
-            toiletBar.GetComponent<Image>().material.SetFloat("_MaxX", (float)pc.currentPonyState.toiletValue / 100f);
-            moodBar.GetComponent<Image>().material.SetFloat("_MaxX", (float)pc.currentPonyState.moodValue / 100f);
-            healthBar.GetComponent<Image>().material.SetFloat("_MaxX", (float)pc.currentPonyState.hpValue / 100f);
-            expBar.GetComponent<Image>().material.SetFloat("_MaxY", (float)pc.currentPonyState.xpValue / 100f);
+            waterBar.GetComponent<Image>().material.SetFloat("_MaxX", pc.currentPonyState.waterValue / 100f);
+            foodBar.GetComponent<Image>().material.SetFloat("_MaxX", pc.currentPonyState.foodValue / 100f);
+            sleepBar.GetComponent<Image>().material.SetFloat("_MaxX", pc.currentPonyState.sleepValue / 100f);
+            toiletBar.GetComponent<Image>().material.SetFloat("_MaxX", pc.currentPonyState.toiletValue / 100f);
+            moodBar.GetComponent<Image>().material.SetFloat("_MaxX", pc.currentPonyState.moodValue / 100f);
+            healthBar.GetComponent<Image>().material.SetFloat("_MaxX", pc.currentPonyState.hpValue / 100f);
+            expBar.GetComponent<Image>().material.SetFloat("_MaxY", pc.currentPonyState.xpValue / 100f);
 
             //Set health injures
             for (int i = 0; i < injureLabelList.Length; i++)
